@@ -1,0 +1,31 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace GarbeVel.Transformers
+{
+  /// <summary>
+  /// Jump move: plays its clip and sound, then returns to Transformer_Idle.
+  /// </summary>
+  public class StateTransformer_Jump : StateBase
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnEnterState()
+    {
+      this.m_Target.m_AnimationTransformer.CrossFade(ObfuscateDefine.decode(500));
+      // The id is kept so OnExitState removes the sound when this state is left.
+      this.m_SoundID = AudioManager.Instance.CreateSound(ObfuscateDefine.decode(500), false);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnStayState()
+    {
+      // Waits for the clip to finish, then hands over to the standing state.
+      if (this.m_Target.m_AnimationTransformer.IsPlaying(ObfuscateDefine.decode(500)))
+        return;
+      this.m_Target.ChangeState(TransformerState.Transformer_Idle);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnExitState() => AudioManager.Instance.RemoveSound(this.m_SoundID);
+  }
+}

@@ -1,0 +1,33 @@
+using PureMVC.Patterns;
+using System.Runtime.CompilerServices;
+using PureMVC.Interfaces;
+using Framework;
+using XUI;
+using UnityEngine.Events;
+using XEngine;
+using DOTweenTest;
+
+/// <summary>
+/// 场景中介
+/// </summary>
+public class SceneMediator : BaseMediator
+{
+    #region 常量
+
+    public const string MEDIATOR_NAME = "SceneMediator";
+
+    #endregion
+
+
+    #region MVC
+    
+    /// <summary>
+    /// Nothing happens on a scene-change notification.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ChangeScene(INotification notification)
+    {
+    }
+
+    #endregion
+}

@@ -3,6 +3,10 @@ using PureMVC.Interfaces;
 
 public class ApplicationFacade : Facade {
 
+	public const string LOAD_GAME = "LOAD_GAME";
+	public const string CHANGE_SCENE = "CHANGE_SCENE";
+	public const string APP_START = "APP_START";
+
 	private static ApplicationFacade instance;
 
 	public ApplicationFacade() 

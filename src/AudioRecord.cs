@@ -20,7 +20,7 @@ public class AudioRecord : MonoBehaviour {
     public const int MAX_AMBIENT_SAMPLE_LIMIT = 30;
     private AudioSource speaker;
     private AudioClip clipRecord;
-    private List<float> mSamps;
+    private List<float> mSamps = new List<float>();
     private float lastAmplitude;
     private bool sampleReady;
     private float stopTime;

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using UnityEngine;
-using XEngine;
 
 public class BaseMediator : Mediator
 {

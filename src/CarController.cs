@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using GarbeVel.Car;
-using GarbeVel.Configs.Game;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -4,7 +4,7 @@ using PureMVC.Patterns;
 using PlayGround;
 using GarbeVel.Car;
 
-public class CarProxy :Proxy ,IPlayGroundControllerEventListener
+public class CarProxy :Proxy ,IPlayGroundControllerEventListener, IProxy
 {
     public const string PROXY_NAME = "CarProxy";
     /// <summary>

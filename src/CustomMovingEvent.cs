@@ -11,4 +11,11 @@ public class CustomMovingEvent
     /// Whether action has already run for this event.
     /// </summary>
     public bool executed;
+
+    public CustomMovingEvent(GameObject sender, ButtonTriggerType buttonTriggerType, Action action)
+    {
+        this.sender = sender;
+        this.buttonTriggerType = buttonTriggerType;
+        this.action = action;
+    }
 }

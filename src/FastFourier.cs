@@ -17,6 +17,12 @@ public partial class Complex
     {
     }
 
+    public Complex(float real, float image)
+    {
+        mRealPart = real;
+        mImaginaryPart = image;
+    }
+
     public float Real
     {
         get { return mRealPart; }

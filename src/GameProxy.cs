@@ -19,6 +19,11 @@ public class GameProxy : Proxy
 
 	#endregion
 	#region Constructor & Destructor
+
+	public GameProxy() : base(PROXY_NAME)
+	{
+	}
+
 	#endregion
 
 	#region Public

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GarbeVel.Instruction;
 using GarbeVel.Instruction.SplashScreenController;
-using GarbeVel.Utility;
 
 /// <summary>
 /// Shows the splash images one after another and sends a single notification once the queue runs

@@ -1,11 +1,7 @@
 using PureMVC.Patterns;
 using System.Runtime.CompilerServices;
 using PureMVC.Interfaces;
-using Framework;
-using XUI;
 using UnityEngine.Events;
-using XEngine;
-using DOTweenTest;
 
 /// <summary>
 /// 本地化中介
@@ -25,6 +21,14 @@ public class LocalizationMediator : BaseMediator
 
     #endregion
 
+
+    public LocalizationMediator()
+    {
+        m_mediatorName = MEDIATOR_NAME;
+        m_LocalizationProxy = Facade.RetrieveProxy(LocalizationProxy.PROXY_NAME) as LocalizationProxy;
+        RegNotificationAndHandler(NotificationName.CHANGE_LANGUAGE, ChangeLocalizationLanguage);
+        RegNotificationAndHandler(APICommand.ChangeLanguage.ToString(), ChangeLocalizationLanguage);
+    }
 
     #region MVC
 

@@ -3,7 +3,6 @@ using PureMVC.Patterns;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
-using Table;
 public class Main : MonoBehaviour
 {
     private void Awake()

@@ -33,6 +33,11 @@ public class PatternProxy : Proxy
 
 	#endregion
 	#region Constructor & Destructor
+
+	public PatternProxy() : base(PROXY_NAME)
+	{
+	}
+
 	#endregion
 
 	#region Public

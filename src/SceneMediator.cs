@@ -1,11 +1,7 @@
 using PureMVC.Patterns;
 using System.Runtime.CompilerServices;
 using PureMVC.Interfaces;
-using Framework;
-using XUI;
 using UnityEngine.Events;
-using XEngine;
-using DOTweenTest;
 
 /// <summary>
 /// 场景中介
@@ -18,6 +14,12 @@ public class SceneMediator : BaseMediator
 
     #endregion
 
+
+    public SceneMediator()
+    {
+        m_mediatorName = MEDIATOR_NAME;
+        RegNotificationAndHandler(ApplicationFacade.CHANGE_SCENE, ChangeScene);
+    }
 
     #region MVC
     

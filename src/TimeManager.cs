@@ -13,7 +13,7 @@ public partial class TimeManager : Singleton<TimeManager>
     /// </summary>
     private uint mark_ID;//标记ID
 
-    private List<Timer> timer_list;//放置倒计时的列表
+    private List<Timer> timer_list = new List<Timer>();//放置倒计时的列表
 
     /// <summary>
     /// 倒计时
@@ -32,6 +32,14 @@ public partial class TimeManager : Singleton<TimeManager>
         public float TimeInterval { get { return timeInterval; } }
         public float TimeRemain { get { return timeRemain; } set { timeRemain = value; } }
         public float Count { get { return count; } set { count = value; } }
+
+        public Timer(uint id, float timeInterval, int count)
+        {
+            this.id = id;
+            this.timeInterval = timeInterval;
+            this.timeRemain = timeInterval;
+            this.count = count;
+        }
     }
 
     /// <summary>

@@ -98,6 +98,17 @@ public class Transformer : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Ends the running move, so a hidden model keeps no clip or sound; OnEnable starts it again.
+	/// </summary>
+	public void Reset ()
+	{
+		if (m_State != null) {
+			m_State.OnExitState ();
+			m_State = null;
+		}
+	}
+
 	void Update ()
 	{
 		if (m_State != null)

@@ -26,6 +26,32 @@ public class UIFrontManager : Singleton<UIFrontManager> {
 	float glassEffectDuration;
 	float glassEffectStartTimestamp;
 
+	/// <summary>
+	/// The layer that front objects are moved to; UIFrontManager taps only hit this layer.
+	/// </summary>
+	const int GUI_LAYER = 5;
+
+	/// <summary>
+	/// Builds the root from the UIFrontRoot prefab under the UI root: its camera, the object root
+	/// and the glass effect with its material. Touch starts enabled.
+	/// </summary>
+	public UIFrontManager() {
+		guiLayer = GUI_LAYER;
+		gameObjects = new Dictionary<string, GameObject> ();
+		currentActiveObjectKeys = new List<string> ();
+		touchEnabled = true;
+		glassColor = Color.white;
+		glassEffectDuration = 1f;
+		XPrefabLoader.LoadPrefab ("UIFrontRoot", (obj) => {
+			GlobalFunction.AttachToUIRoot (obj.transform);
+			mainCam3DObjectRoot = obj.transform;
+			camMain = obj.GetComponentInChildren<Camera> ();
+			objectRoot = mainCam3DObjectRoot.FindChild ("ObjectRoot");
+			glassEffect = mainCam3DObjectRoot.FindChild ("GlassEffect").gameObject;
+			mMat = glassEffect.GetComponent<Renderer> ().material;
+		}, null);
+	}
+
 	public void Update() {
 		// The root is toggled every frame from the active key list, so hiding the last object also
 		// switches it off.
@@ -86,7 +112,7 @@ public class UIFrontManager : Singleton<UIFrontManager> {
 	public void RemoveObject(string name) {
 		GameObject obj = null;
 		if (gameObjects.TryGetValue (name, out obj)) {
-			Destroy (obj);
+			GameObject.Destroy (obj);
 			gameObjects.Remove (name);
 		} else {
 			Debug.LogError ("couldn't obtain object with name : " + name);

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework;
-using XUI;
 using System.Runtime.CompilerServices;
 using PureMVC.Interfaces;
-using XEngine;
 
 public class UIMediator : BaseMediator
 {
@@ -42,6 +39,19 @@ public class UIMediator : BaseMediator
     private uint m_AddEventTimerID = 0;
 
     #endregion
+
+    /// <summary>
+    /// Registers the panel's dispose notification, named like the mediator, and the language
+    /// change that re-localizes the panel.
+    /// </summary>
+    public UIMediator(string mediatorName, string panelName)
+    {
+        m_mediatorName = mediatorName;
+        m_PanelName = panelName;
+        m_OpenPanelNotification = mediatorName;
+        RegNotificationAndHandler(m_OpenPanelNotification, OnClosePanelAni);
+        RegNotificationAndHandler(LocalizationNotify.ChangeLanguageFinish, OnChangeLanguageN);
+    }
 
     #region MVC
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.v2.Enum;
 using UnityEngine;
 using UnityEngine.UI;
 using ControlType = GarbeVel.Car.ControlType;

@@ -10,6 +10,17 @@ public class UI_CarControllerMediator : UIMediator
     public UI_CarController Panel { get { return m_Panel as UI_CarController; } }
 
     CarController carController;
+
+    public UI_CarControllerMediator() : base(MEDIATOR_NAME, "UI_CarController")
+    {
+        RegNotificationAndHandler(NotificationName.Car_Initialized, Initialize);
+        RegNotificationAndHandler(NotificationName.Car_TurningRequest, Turning);
+        RegNotificationAndHandler(NotificationName.Car_Disposed, Close);
+        RegNotificationAndHandler(GarbeVel.Car.Notification.CarStatus, SetButtonEnable);
+        RegNotificationAndHandler(NotificationName.Common_ResumeButtonProcessing, SetFunctionButtonEnable);
+        RegNotificationAndHandler(NotificationName.Control_DirectionChanged, SetControlPanelByState);
+        RegNotificationAndHandler(NotificationType.ApplicationFous, ShowTurnEffectChanged);
+    }
     Vector2 initialPos;
     int pointerId;
 

@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using PureMVC.Utilities;
 using DG.Tweening;
-using DG.Tweening.Plugins;
 
 /// <summary>
 /// Mediator for the information screen; it shows the proxy's information and returns to the main
@@ -15,6 +13,13 @@ public class UI_InformationMediator : UIMediator
 	public const string MEDIATOR_NAME = "UI_InformationMediator";
 
 	private InformationProxy m_InformationProxy;
+
+	public UI_InformationMediator() : base(MEDIATOR_NAME, "UI_Information")
+	{
+		m_InformationProxy = Facade.RetrieveProxy(InformationProxy.PROXY_NAME) as InformationProxy;
+		RegNotificationAndHandler(NotificationName.UI_OPEN_INFORMATION, Initialize);
+		RegNotificationAndHandler(NotificationName.ROTATE_NAVIGATE, Close);
+	}
 
 	public UI_Information Panel
 	{

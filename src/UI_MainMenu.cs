@@ -1,4 +1,3 @@
-using Assets.Scripts.v2.Define;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using PureMVC.Utilities;
 using System;
 using DG.Tweening;
-using DG.Tweening.Plugins;
 using GarbeVel.Car;
 
 /// <summary>
@@ -23,6 +21,20 @@ public class UI_MainMenuMediator : UIMediator
     private bool m_EnableUserGuide = default;
 
     private int m_TouchClickTimes = default;
+
+	public UI_MainMenuMediator() : base(MEDIATOR_NAME, "UI_MainMenu")
+	{
+		m_CarProxy = Facade.RetrieveProxy(CarProxy.PROXY_NAME) as CarProxy;
+		RegNotificationAndHandler(NotificationDefine.CLOSE_SceneLoading, OpenPanel);
+		RegNotificationAndHandler(NotificationName.Common_OpenPanel, OpenPanel);
+		RegNotificationAndHandler(NotificationName.NAVIGATOR_RETURN, OpenPanel);
+		RegNotificationAndHandler(NotificationName.CLOSE_UI_PANEL_END, OpenPanel);
+		RegNotificationAndHandler(NotificationName.SHOW_MESSAGE_TIP, ClosePanel);
+		RegNotificationAndHandler(APICommand.RequestVersion.ToString(), RequesetVersion);
+		RegNotificationAndHandler(APICommand.Bluetooth.ToString(), SetBluetoothState);
+		RegNotificationAndHandler(APICommand.CheckDevice.ToString(), SwitchMessageTip);
+		RegNotificationAndHandler(APICommand.EnableUserGuide.ToString(), EnableUserGuide);
+	}
 
 	public UI_MainMenu Panel
 	{

@@ -27,6 +27,20 @@ public class UI_PatternMediator : UIMediator
     #endregion
 
     #region Methods
+    public UI_PatternMediator() : base(MEDIATOR_NAME, "UI_Pattern")
+    {
+        m_PatternProxy = Facade.RetrieveProxy(PatternProxy.PROXY_NAME) as PatternProxy;
+        RegNotificationAndHandler(NotificationName.UI_OPEN_PATTERN, Initialize);
+        RegNotificationAndHandler(NotificationDefine.OPEN_PatternList, Close);
+        RegNotificationAndHandler(PatternNotify.AddInstruction, AddInstruction);
+        RegNotificationAndHandler(PatternNotify.ResetUI, Reset);
+        RegNotificationAndHandler(PatternNotify.Showdown, UpdateState);
+        RegNotificationAndHandler(PatternNotify.ShutdownEnd, PatternShowPause);
+        RegNotificationAndHandler(APICommand.Pattern_Finish.ToString(), PatterFinish);
+        RegNotificationAndHandler(APICommand.Pattern_Pause.ToString(), PatternPause);
+        RegNotificationAndHandler(NotificationType.ApplicationFous, OnApplicationFocus);
+    }
+
     public void Initialize(INotification notification)
     {
         OpenPanel(notification);
@@ -165,7 +179,7 @@ public class UI_PatternMediator : UIMediator
         APICommand commandType = Panel.GetPatternAPICommand(eventData.pointerPress);
 
         // Objects the panel does not map to a command yield NONE and are ignored.
-        if (commandType == APICommand.NONE)
+        if (commandType == APICommand.None)
         {
             return;
         }

@@ -18,6 +18,12 @@ public class UI_SplashScreenMediator : UIMediator
     #endregion
 
     #region Methods
+    public UI_SplashScreenMediator() : base(MEDIATOR_NAME, "UI_SplashScreen")
+    {
+        RegNotificationAndHandler(ApplicationFacade.APP_START, OpenPanel);
+        RegNotificationAndHandler(GN.FinishedSplashScreen, ClosePanel);
+    }
+
     public void OpenPanel(INotification notification)
     {
         base.OpenPanel(notification);

@@ -10,6 +10,17 @@ public class UI_TransformerControllerMediator : UIMediator
 
     private CarController carController;
 
+    public UI_TransformerControllerMediator() : base(MEDIATOR_NAME, "UI_TransformerController")
+    {
+        RegNotificationAndHandler(NotificationName.Car_Initialized, Initialize);
+        RegNotificationAndHandler(NotificationName.Car_TurningRequest, Turning);
+        RegNotificationAndHandler(NotificationName.Car_Disposed, Close);
+        RegNotificationAndHandler(GarbeVel.Car.Notification.CarStatus, SetButtonEnable);
+        RegNotificationAndHandler(NotificationName.Common_ResumeButtonProcessing, SetFunctionButtonEnable);
+        RegNotificationAndHandler(NotificationName.Control_DirectionChanged, SetControlPanelByState);
+        RegNotificationAndHandler(NotificationType.ApplicationFous, ResetExternal);
+    }
+
     public UI_TransformerController Panel
     {//#PanelSerach
         get{ return m_Panel as UI_TransformerController; }

@@ -22,6 +22,13 @@ public class UI_UserGuideMediator : UIMediator
     // 引导消息
     string m_strUserGuideMsg;
 
+    public UI_UserGuideMediator() : base(MEDIATOR_NAME, "UI_UserGuide")
+    {
+        RegNotificationAndHandler(NotificationName.LOAD_PANEL, ShowUserGuide);
+        RegNotificationAndHandler(E_NotificationType.GuideEffect_OldPlayer, Close);
+        RegNotificationAndHandler(APICommand.EnableUserGuide.ToString(), EnableUserGuide);
+    }
+
     // 更新Panel
     protected override void OnRefreshPanel()
     {

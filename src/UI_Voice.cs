@@ -99,6 +99,23 @@ public class UI_Voice : BasePanel {
     {
         Image_RecordingEffect.gameObject.SetActive(false);
     }
+
+    /// <summary>
+    /// 0: not understood, shows the error effect; any other value shows the success effect.
+    /// </summary>
+    public void ShowResult(int result)
+    {
+        Image_RecordingEffect.gameObject.SetActive(false);
+        Image_SucceesEffect.gameObject.SetActive(result != 0);
+        Image_ErrorEffect.gameObject.SetActive(result == 0);
+    }
+
+    public void Reset()
+    {
+        Image_RecordingEffect.gameObject.SetActive(false);
+        Image_SucceesEffect.gameObject.SetActive(false);
+        Image_ErrorEffect.gameObject.SetActive(false);
+    }
     //隐藏老师傅
     public void HideInstruction()
     {

@@ -19,6 +19,16 @@ public class UI_VoiceMediator : UIMediator
     bool m_showInstruction = false;
 
 
+    public UI_VoiceMediator() : base(MEDIATOR_NAME, "UI_Voice")
+    {
+        RegNotificationAndHandler(NotificationName.SHOW_MESSAGE_NEED_INPUT, Initialize);
+        RegNotificationAndHandler(UINotificationNames.RESET_START_STOP_BUTTON, Close);
+        RegNotificationAndHandler(E_NotificationType.UI_Voice, Close);
+        RegNotificationAndHandler(APICommand.VoiceControl_ShowResult.ToString(), ShowVoiceEffect);
+        RegNotificationAndHandler(APICommand.VoiceControl_Finish.ToString(), Reset);
+        RegNotificationAndHandler(APICommand.EnableUserGuide.ToString(), EnableUserGuide);
+    }
+
     // ----------------------------------------------------------------------类外方法
     // 初始化语音界面
     public void Initialize(INotification notification)

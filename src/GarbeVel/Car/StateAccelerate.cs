@@ -4,6 +4,8 @@ namespace GarbeVel.Car
 
 	public class StateAccelerate : StateBase
 	{
+		public StateAccelerate(CarController target) : base(target, CarState.Accelerate) { }
+
 		public override void OnEnterState()
 		{
 			this.m_Target.CurrentAccelerate = this.m_Target.Accelerate;

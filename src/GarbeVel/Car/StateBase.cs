@@ -12,6 +12,12 @@ namespace GarbeVel.Car
 
 		protected int m_SoundID;
 
+		public StateBase(CarController target, CarState state)
+		{
+			this.m_Target = target;
+			this.m_State = state;
+		}
+
 		/// <summary>
 		/// Gets this state.
 		/// </summary>

@@ -4,6 +4,8 @@ namespace GarbeVel.Car
 
 	public class StateBrake : StateBase
 	{
+		public StateBrake(CarController target) : base(target, CarState.Brake) { }
+
 		public override void OnEnterState()
 		{
 			this.m_Target.CurrentAccelerate = this.m_Target.BrakeAcc;

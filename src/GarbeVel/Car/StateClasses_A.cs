@@ -4,6 +4,8 @@ namespace GarbeVel.Car
 {
     public class StatePerformance:StateBase
     {
+        public StatePerformance(CarController target) : base(target, CarState.Performance) { }
+
         public override void OnEnterState()
         {
             APIUtility.SendCommand(APICommand.PerformanceDown, null);
@@ -50,6 +52,8 @@ namespace GarbeVel.Car
     }
     public class StateFire : StateBase
     {
+        public StateFire(CarController target) : base(target, CarState.Fire) { }
+
         public override void OnEnterState()
         {
             APIUtility.SendCommand(APICommand.FireDown, null);

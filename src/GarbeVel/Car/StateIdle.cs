@@ -5,6 +5,8 @@ namespace GarbeVel.Car
 	/// </summary>
 	public class StateIdle : StateBase
 	{
+		public StateIdle(CarController target) : base(target, CarState.Idle) { }
+
 		/// <summary>
 		/// Ons the state of the enter.
 		/// </summary>

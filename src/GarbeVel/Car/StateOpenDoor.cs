@@ -2,6 +2,8 @@ namespace GarbeVel.Car
 {
 	public class StateOpenDoor : StateBase
 	{
+		public StateOpenDoor(CarController target) : base(target, CarState.OpenDoor) { }
+
 		public override void OnEnterState()
 		{
 			// Paired with OpenDoorUp on exit, so the device sees one down and one up per visit.

@@ -2,6 +2,8 @@ namespace GarbeVel.Car
 {
 	public class StateReset : StateBase
 	{
+		public StateReset(CarController target) : base(target, CarState.Reset) { }
+
 		/// <summary>
 		/// Ons the state of the enter.
 		/// </summary>

@@ -5,6 +5,8 @@ namespace GarbeVel.Car
 	/// </summary>
 	public class StateSlide : StateBase
 	{
+		public StateSlide(CarController target) : base(target, CarState.Slide) { }
+
 		/// <summary>
 		/// Ons the state of the enter.
 		/// </summary>

@@ -6,6 +6,8 @@ namespace GarbeVel.Car
 	/// </summary>
 	public class StateTransforming : StateBase
 	{
+		public StateTransforming(CarController target) : base(target, CarState.Transforming) { }
+
 		/// <summary>
 		/// Ons the state of the enter.
 		/// </summary>

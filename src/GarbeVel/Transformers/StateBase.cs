@@ -17,6 +17,12 @@ namespace GarbeVel.Transformers
 		/// </summary>
 		protected int m_SoundID = -1;
 
+		public StateBase (Transformer target, TransformerState state)
+		{
+			m_Target = target;
+			m_State = state;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual bool CheckEnter (TransformerState nextState)
 		{

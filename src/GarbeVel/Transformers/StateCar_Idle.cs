@@ -5,6 +5,8 @@ namespace GarbeVel.Transformers
 {
 	public partial class StateCar_Idle : StateBase
 	{
+		public StateCar_Idle (Transformer target) : base(target, TransformerState.Car_Idle) { }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnEnterState ()
 		{

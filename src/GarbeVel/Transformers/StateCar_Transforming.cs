@@ -5,6 +5,8 @@ namespace GarbeVel.Transformers
 {
 	public partial class StateCar_Transforming : StateBase
 	{
+		public StateCar_Transforming (Transformer target) : base(target, TransformerState.Car_Transforming) { }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnEnterState ()
 		{

@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_FallBack : StateBase
   {
+    public StateTransformer_FallBack(Transformer target) : base(target, TransformerState.Transformer_FallBack) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

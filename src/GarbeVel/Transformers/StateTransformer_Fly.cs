@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_Fly : StateBase
   {
+    public StateTransformer_Fly(Transformer target) : base(target, TransformerState.Transformer_Fly) { }
+
     private bool m_GlassBroken;
     private float m_StartTime;
 

@@ -9,6 +9,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_Idle : StateBase
   {
+    public StateTransformer_Idle(Transformer target) : base(target, TransformerState.Transformer_Idle) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

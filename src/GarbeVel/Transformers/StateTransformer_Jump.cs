@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_Jump : StateBase
   {
+    public StateTransformer_Jump(Transformer target) : base(target, TransformerState.Transformer_Jump) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

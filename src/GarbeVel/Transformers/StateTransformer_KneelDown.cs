@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_KneelDown : StateBase
   {
+    public StateTransformer_KneelDown(Transformer target) : base(target, TransformerState.Transformer_KneelDown) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_LeftFoot : StateBase
   {
+    public StateTransformer_LeftFoot(Transformer target) : base(target, TransformerState.Transformer_LeftFoot) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

@@ -9,6 +9,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_Reset : StateBase
   {
+    public StateTransformer_Reset(Transformer target) : base(target, TransformerState.Transformer_Reset) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

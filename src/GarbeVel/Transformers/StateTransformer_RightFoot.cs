@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_RightFoot : StateBase
   {
+    public StateTransformer_RightFoot(Transformer target) : base(target, TransformerState.Transformer_RightFoot) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

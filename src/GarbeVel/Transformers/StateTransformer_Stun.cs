@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_Stun : StateBase
   {
+    public StateTransformer_Stun(Transformer target) : base(target, TransformerState.Transformer_Stun) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

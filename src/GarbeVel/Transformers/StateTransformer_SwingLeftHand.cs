@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_SwingLeftHand : StateBase
   {
+    public StateTransformer_SwingLeftHand(Transformer target) : base(target, TransformerState.Transformer_SwingLeftHand) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

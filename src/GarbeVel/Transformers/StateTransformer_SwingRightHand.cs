@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_SwingRightHand : StateBase
   {
+    public StateTransformer_SwingRightHand(Transformer target) : base(target, TransformerState.Transformer_SwingRightHand) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

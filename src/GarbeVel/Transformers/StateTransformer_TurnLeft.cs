@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_TurnLeft : StateBase
   {
+    public StateTransformer_TurnLeft(Transformer target) : base(target, TransformerState.Transformer_TurnLeft) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_TurnRight : StateBase
   {
+    public StateTransformer_TurnRight(Transformer target) : base(target, TransformerState.Transformer_TurnRight) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

@@ -8,6 +8,8 @@ namespace GarbeVel.Transformers
   /// </summary>
   public class StateTransformer_Waist : StateBase
   {
+    public StateTransformer_Waist(Transformer target) : base(target, TransformerState.Transformer_Waist) { }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnterState()
     {

@@ -8,10 +8,9 @@ namespace PureMVC.Patterns
     public class Notifier : INotifier
     {
         /// <summary>
-        /// Every SendNotification overload forwards through this field, so it must be set before
-        /// any send.
+        /// Every SendNotification overload forwards through this field: the running facade.
         /// </summary>
-        private IFacade facade;
+        private IFacade facade = PureMVC.Patterns.Facade.Instance;
 
         protected IFacade Facade
         {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using GarbeVel.Car;
-using GarbeVel.Utility;
 
 namespace GarbeVel.Instruction.AIController
 {
@@ -12,6 +11,11 @@ namespace GarbeVel.Instruction.AIController
     public class InstructionAccelerate : InstructionTimeLimit<CarController>
     {
         protected TurningState m_TurningState;
+
+        public InstructionAccelerate(CarController target, float duration, TurningState turningState) : base(target, duration)
+        {
+            m_TurningState = turningState;
+        }
 
         public override void Start()
         {

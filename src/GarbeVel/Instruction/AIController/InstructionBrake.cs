@@ -9,6 +9,12 @@ namespace GarbeVel.Instruction.AIController
     public class InstructionBrake : InstructionTimeLimit<CarController>
     {
         protected TurningState m_TurningState;
+
+        public InstructionBrake(CarController target, float duration, TurningState turningState) : base(target, duration)
+        {
+            m_TurningState = turningState;
+        }
+
         public override void Start()
         {
             StateBrake state = new StateBrake(m_Target);

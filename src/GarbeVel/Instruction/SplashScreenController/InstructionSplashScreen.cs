@@ -8,6 +8,11 @@ namespace GarbeVel.Instruction.SplashScreenController
     {
         Texture texture;
 
+        public InstructionSplashScreen(RawImage target, Texture texture, float duration) : base(target, duration)
+        {
+            this.texture = texture;
+        }
+
         /// <summary>
         /// The base Start runs first, before the image is swapped and shown.
         /// </summary>

@@ -1,0 +1,6 @@
+namespace PlayGround
+{
+    public interface IPlayGroundControllerEventListener
+    {
+    }
+}

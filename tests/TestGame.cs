@@ -54,6 +54,24 @@ public sealed class TestGame : IDisposable
         return PureMVC.Patterns.Facade.Instance.RetrieveProxy(name) as T;
     }
 
+    /// <summary>Records every notification of these names from now on.</summary>
+    public static List<PureMVC.Interfaces.INotification> Capture(params string[] names)
+    {
+        var recorder = new Recorder(names);
+        PureMVC.Patterns.Facade.Instance.RegisterMediator(recorder);
+        return recorder.Received;
+    }
+
+    class Recorder : PureMVC.Patterns.Mediator
+    {
+        static int s_Count;
+        readonly string[] m_Names;
+        public readonly List<PureMVC.Interfaces.INotification> Received = new List<PureMVC.Interfaces.INotification>();
+        public Recorder(string[] names) : base("Recorder" + s_Count++) { m_Names = names; }
+        public override IList<string> ListNotificationInterests() { return m_Names; }
+        public override void HandleNotification(PureMVC.Interfaces.INotification notification) { Received.Add(notification); }
+    }
+
     public void Dispose() { Console.SetOut(m_Console); }
 
     static void SetStatic(Type type, string field, object value)

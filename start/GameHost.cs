@@ -103,8 +103,8 @@ namespace Start
                     }
                 case "up":
                     {
-                        var go = Find(w[1]);
-                        if (!m_Held.TryGetValue(go, out var data)) throw new ArgumentException(w[1] + " is not held");
+                        var go = m_Held.Keys.FirstOrDefault(g => g.name == w[1]) ?? throw new ArgumentException(w[1] + " is not held");
+                        var data = m_Held[go];
                         m_Held.Remove(go);
                         Release(go, data);
                         break;

@@ -38,6 +38,14 @@ public sealed class TestGame : IDisposable
         return m_Log.ToString().Substring(from);
     }
 
+    /// <summary>Runs a call and returns what it printed.</summary>
+    public string Run2(Action call)
+    {
+        int from = m_Log.GetStringBuilder().Length;
+        call();
+        return m_Log.ToString().Substring(from);
+    }
+
     /// <summary>The start-up script of the README: the main menu with version and Bluetooth set.</summary>
     public string ToMainMenu()
     {

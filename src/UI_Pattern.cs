@@ -110,7 +110,7 @@ public class UI_Pattern : BasePanel
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            GlobalFunction.SendNotification("", true);
+            GlobalFunction.SendNotification(NotificationDefine.OPEN_PatternList, true);
         }
     }
 

@@ -64,9 +64,10 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name, false, typeof(Transform))
+        public GameObject(string name, params Type[] components)
+            : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? typeof(RectTransform) : typeof(Transform))
         {
-            foreach (var t in components) if (t != typeof(Transform)) AddComponent(t);
+            foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
         internal GameObject(string name, bool asset, Type transformType)
         {

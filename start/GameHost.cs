@@ -44,9 +44,22 @@ namespace Start
             Frames(1);
         }
 
+        /// <summary>
+        /// Runs frames; while the microphone records, each takes at least 1/60 s of real time, so
+        /// that the device hears its input at the pace the game reads it.
+        /// </summary>
         public void Frames(int count)
         {
-            for (int i = 0; i < count && !EngineLoop.s_Quit; i++) EngineLoop.Step();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; i < count && !EngineLoop.s_Quit; i++)
+            {
+                EngineLoop.Step();
+                if (Microphone.IsRecording(null))
+                {
+                    int ahead = (int)((i + 1) * 1000.0 / 60 - clock.ElapsedMilliseconds);
+                    if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+                }
+            }
         }
 
         /// <summary>Runs one script line; false once the game has quit or the script says quit.</summary>
@@ -75,6 +88,13 @@ namespace Start
                 case "quit": return false;
                 case "wait": Frames(Math.Max(1, (int)Math.Round(F(w[1]) * 60))); return true;
                 case "show": Show(w.Length > 1 ? w[1] : "UIRoot"); return true;
+                case "add": Add(w[1], w[2]); return true;
+                case "set":
+                    {
+                        var c = Find(w[1]).GetComponent(ComponentType(w[2])) ?? throw new ArgumentException(w[1] + " has no " + w[2]);
+                        SetMember(c, w[3], string.Join(" ", w.Skip(4)));
+                        return true;
+                    }
                 case "click":
                     {
                         var go = Find(w[1]);
@@ -119,7 +139,7 @@ namespace Start
                         else Input.s_KeysHeld.Remove(Key(w[1]));
                         break;
                     }
-                case "axis": Input.s_Axes[w[1]] = F(w[2]); break;
+                case "axis": Input.s_Axes[string.Join(" ", w.Skip(1).Take(w.Length - 2))] = F(w[w.Length - 1]); break;
                 case "tilt": Input.s_Acceleration = new Vector3(F(w[1]), 0, 0); break;
                 case "tap":
                     {
@@ -140,27 +160,22 @@ namespace Start
                 case "mic":
                     Microphone.s_Feed = AudioClip.FromWav(w[1], Path.GetFileName(w[1])) ?? throw new ArgumentException(w[1] + " is no 16-bit PCM WAV file");
                     break;
-                case "add":
-                    {
-                        var go = GameObject.Find(w[1]);
-                        if (go == null)
-                        {
-                            go = new GameObject(w[1], false, typeof(RectTransform));
-                            go.transform.SetParent(GameObject.Find("UIRoot").transform, false);
-                        }
-                        go.AddComponent(ComponentType(w[2]));
-                        break;
-                    }
-                case "set":
-                    {
-                        var c = Find(w[1]).GetComponent(ComponentType(w[2])) ?? throw new ArgumentException(w[1] + " has no " + w[2]);
-                        SetMember(c, w[3], string.Join(" ", w.Skip(4)));
-                        break;
-                    }
                 default: throw new ArgumentException("unknown command");
             }
             Frames(1);
             return true;
+        }
+
+        /// <summary>A UI object under UIRoot, made if missing, gets the component; it starts next frame.</summary>
+        static void Add(string name, string component)
+        {
+            var go = GameObject.Find(name);
+            if (go == null)
+            {
+                go = new GameObject(name, typeof(RectTransform));
+                go.transform.SetParent(GameObject.Find("UIRoot").transform, false);
+            }
+            go.AddComponent(ComponentType(component));
         }
 
         static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name); }
@@ -242,6 +257,7 @@ namespace Start
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) parts.Add("[not interactable]");
             if (t.localEulerAngles != Vector3.zero) parts.Add("rot=" + t.localEulerAngles);
             if (t.localPosition != Vector3.zero) parts.Add("pos=" + t.localPosition);
+            if (t is RectTransform rect && rect.sizeDelta != Vector2.zero) parts.Add("size=" + rect.sizeDelta);
             m_Out.WriteLine(string.Join(" ", parts));
             foreach (Transform child in t)
                 if (child.gameObject.activeSelf) Print(child, depth + 1);

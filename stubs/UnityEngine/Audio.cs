@@ -83,13 +83,17 @@ namespace UnityEngine
         internal static AudioClip s_Feed;
         static AudioClip s_Clip;
         static Stopwatch s_Clock;
+        /// <summary>The device's clock in seconds: real time.</summary>
+        internal static Func<double> s_Now = () => s_Clock.Elapsed.TotalSeconds;
         static long s_Written;
+        static double s_Start;
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
             s_Clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false, false);
             s_Clip.m_BeforeRead = Fill;
             s_Clock = Stopwatch.StartNew();
+            s_Start = s_Now();
             s_Written = 0;
             return s_Clip;
         }
@@ -107,7 +111,7 @@ namespace UnityEngine
         static void Fill()
         {
             if (s_Clock == null) return;
-            long total = (long)(s_Clock.Elapsed.TotalSeconds * s_Clip.frequency);
+            long total = (long)((s_Now() - s_Start) * s_Clip.frequency);
             int n = s_Clip.samples;
             for (long i = Math.Max(s_Written, total - n); i < total; i++)
             {

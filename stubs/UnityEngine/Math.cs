@@ -110,7 +110,8 @@ namespace UnityEngine
         static float Deg(double r)
         {
             double d = Math.Round(r * 180.0 / Math.PI, 4) % 360.0;
-            return (float)(d < 0 ? d + 360.0 : d);
+            if (d < 0) d += 360.0;
+            return d == 0 ? 0f : (float)d;
         }
     }
 

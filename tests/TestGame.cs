@@ -122,5 +122,7 @@ public sealed class TestGame : IDisposable
         Physics.s_Target = null;
         EventSystem.s_Pressed.Clear();
         Microphone.s_Feed = null;
+        Microphone.End(null);
+        Microphone.s_Now = () => (double)System.Diagnostics.Stopwatch.GetTimestamp() / System.Diagnostics.Stopwatch.Frequency;
     }
 }

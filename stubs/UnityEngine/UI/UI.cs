@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         public Sprite disabledSprite { get; set; }
     }
 
-    public class Selectable : Behaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
         public Graphic targetGraphic;
@@ -83,9 +83,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class CanvasScaler : Behaviour { public Vector2 referenceResolution = new Vector2(1920, 1080); }
+    public class CanvasScaler : MonoBehaviour { public Vector2 referenceResolution = new Vector2(1920, 1080); }
 
-    public abstract class LayoutGroup : Behaviour { }
+    public abstract class LayoutGroup : MonoBehaviour { }
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

@@ -178,7 +178,7 @@ public class UI_PatternMediator : UIMediator
 
         APICommand commandType = Panel.GetPatternAPICommand(eventData.pointerPress);
 
-        // Objects the panel does not map to a command yield NONE and are ignored.
+        // Objects the panel does not map to a command yield None and are ignored.
         if (commandType == APICommand.None)
         {
             return;

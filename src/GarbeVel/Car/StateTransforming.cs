@@ -25,7 +25,7 @@ namespace GarbeVel.Car
 
 			this.m_Target.modelObj.SetActive(true);
 
-			// m_State is set outside the shown code and selects the clip.
+			// m_State, set by the constructor, selects the clip.
 			m_Target.PlayAnimation(m_State);
 		}
 

@@ -7,35 +7,24 @@ using Xunit;
 
 public class DrivingTests
 {
-    /// <summary>The main menu, a mode button and the native app's answer: the car is ready.</summary>
-    static TestGame Drive(string button, int device)
-    {
-        var game = new TestGame();
-        game.ToMainMenu();
-        game.Run("click " + button, "host CheckDevice " + device, "wait 0.6");
-        return game;
-    }
-
     static CarController Car { get { return (CarController)UnityEngine.Object.FindObjectOfType(typeof(CarController)); } }
-
-    static bool Active(string name) { return GameObject.Find(name) != null; }
 
     [Fact]
     public void AccelerateAndBrake_GoThroughTheMovingEventsAndTheCarSlidesToAStop()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             Assert.Contains("[NativeApp] CheckDevice 2", game.Log);
-            Assert.True(Active("UI_CarController"));
-            Assert.False(Active("UI_TransformerController"));
+            Assert.True(TestGame.Active("UI_CarController"));
+            Assert.False(TestGame.Active("UI_TransformerController"));
 
             string printed = game.Run("down Button_Accelerate", "wait 2");
             Assert.Contains("[NativeApp] Accelerate_Start", printed);
-            Assert.True(Active("Image_AccEnable"));
-            Assert.False(Active("Image_BrakeNormal") || Active("Image_BrakeEnable"));
+            Assert.True(TestGame.Active("Image_AccEnable"));
+            Assert.False(TestGame.Active("Image_BrakeNormal") || TestGame.Active("Image_BrakeEnable"));
             Assert.NotEqual(0f, GameObject.Find("Image_Point").transform.localEulerAngles.z);
             Assert.Contains("[NativeApp] Accelerate_End", game.Run("up Button_Accelerate"));
-            Assert.True(Active("Image_AccNormal"));
+            Assert.True(TestGame.Active("Image_AccNormal"));
 
             printed = game.Run("down Button_Brake", "wait 0.5", "up Button_Brake");
             Assert.Contains("[NativeApp] Brake_Start", printed);
@@ -49,45 +38,45 @@ public class DrivingTests
     [Fact]
     public void Wheel_TurnsTheCarAndDisablesTheFunctionButtonsWhileTurning()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             string printed = game.Run("down Button_Wheel 0 100", "drag Button_Wheel 100 -100");
             Assert.Contains("[NativeApp] TurnRight", printed);
             Assert.Equal(330f, GameObject.Find("Button_Wheel").transform.localEulerAngles.z, 2);
-            Assert.True(Active("Image_Wheel"));
+            Assert.True(TestGame.Active("Image_Wheel"));
             Assert.False(TestGame.Find<Button>("Button_Fire").interactable);
 
             Assert.Contains("[NativeApp] TurnEnd", game.Run("up Button_Wheel"));
             Assert.True(TestGame.Find<Button>("Button_Fire").interactable);
-            Assert.False(Active("Image_Wheel"));
+            Assert.False(TestGame.Active("Image_Wheel"));
         }
     }
 
     [Fact]
     public void Tilt_TurnsWithTheArrowsAndHidesTheWheel()
     {
-        using (var game = Drive("Button_Gravity", 1))
+        using (var game = TestGame.Entered("Button_Gravity", 1))
         {
-            Assert.False(Active("Button_Wheel"));
+            Assert.False(TestGame.Active("Button_Wheel"));
             Assert.Contains("[NativeApp] TurnRight", game.Run("tilt 0.5"));
-            Assert.True(Active("Image_RightArror") && !Active("Image_LeftArror"));
+            Assert.True(TestGame.Active("Image_RightArror") && !TestGame.Active("Image_LeftArror"));
             Assert.Contains("[NativeApp] TurnLeft", game.Run("tilt -0.5"));
-            Assert.True(Active("Image_LeftArror") && !Active("Image_RightArror"));
+            Assert.True(TestGame.Active("Image_LeftArror") && !TestGame.Active("Image_RightArror"));
             Assert.Contains("[NativeApp] TurnEnd", game.Run("tilt 0"));
-            Assert.False(Active("Image_LeftArror") || Active("Image_RightArror"));
+            Assert.False(TestGame.Active("Image_LeftArror") || TestGame.Active("Image_RightArror"));
         }
     }
 
     [Fact]
     public void TransformAndReset_SwitchBetweenTheCarAndRobotPanels()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             string printed = game.Run("down Button_Transform", "wait 2.1", "up Button_Transform");
             Assert.Contains("[NativeApp] TransformingDown", printed);
             Assert.Contains("[NativeApp] TransformingUp", printed);
-            Assert.False(Active("UI_CarController"));
-            Assert.True(Active("UI_TransformerController"));
+            Assert.False(TestGame.Active("UI_CarController"));
+            Assert.True(TestGame.Active("UI_TransformerController"));
 
             printed = game.Run("down Joystick_Wheel", "drag Joystick_Wheel 40 0");
             Assert.Contains("[NativeApp] TurnRight", printed);
@@ -100,15 +89,15 @@ public class DrivingTests
             printed = game.Run("down Button_Reset", "wait 2.1");
             Assert.Contains("[NativeApp] ResetDown", printed);
             Assert.Contains("[NativeApp] ResetUp", printed);
-            Assert.True(Active("UI_CarController"));
-            Assert.False(Active("UI_TransformerController"));
+            Assert.True(TestGame.Active("UI_CarController"));
+            Assert.False(TestGame.Active("UI_TransformerController"));
         }
     }
 
     [Fact]
     public void Performance_RunsTheDemoUntilTheNextTouch()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             string printed = game.Run("click Button_Performance", "wait 8");
             Assert.Contains("[NativeApp] Accelerate_Start", printed);
@@ -126,7 +115,7 @@ Assert.DoesNotContain("_Start", game.Run("wait 3"));
     [Fact]
     public void Fire_SendsFireDownAndFireUp()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             Assert.Contains("[NativeApp] FireDown", game.Run("down Button_Fire"));
             Assert.Contains("[NativeApp] FireUp", game.Run("up Button_Fire"));
@@ -138,23 +127,23 @@ Assert.DoesNotContain("_Start", game.Run("wait 3"));
     [InlineData("key Escape")]
     public void Back_DisposesTheCarAndTheMenuReturnsWithItsModel(string line)
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             game.Run(line, "wait 0.1");
             Assert.True(Car == null);
-            Assert.False(Active("UI_CarController"));
-            Assert.True(Active("UI_MainMenu"));
-            Assert.True(Active("Car_Red"));
+            Assert.False(TestGame.Active("UI_CarController"));
+            Assert.True(TestGame.Active("UI_MainMenu"));
+            Assert.True(TestGame.Active("Car_Red"));
 
             game.Run("click Button_Control", "host CheckDevice 0", "wait 0.6");
-            Assert.True(Active("UI_CarController"));
+            Assert.True(TestGame.Active("UI_CarController"));
         }
     }
 
     [Fact]
     public void FocusLoss_ReleasesHeldButtonsAndClearsTurning()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             game.Run("down Button_Wheel 0 100", "drag Button_Wheel 100 -100", "down Button_Accelerate", "wait 0.3");
             Car.IsPerformancing = true;
@@ -162,14 +151,14 @@ Assert.DoesNotContain("_Start", game.Run("wait 3"));
             string printed = game.Run("focus false");
             Assert.Contains("[NativeApp] Accelerate_End", printed);
             Assert.False(Car.IsTurning || Car.IsWheelControlling || Car.IsPerformancing);
-            Assert.False(Active("Image_Wheel"));
+            Assert.False(TestGame.Active("Image_Wheel"));
         }
     }
 
     [Fact]
     public void AddMovingEvent_DropsAnUpBeforeItsDownAndRemovesADownNotFirst()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             var ran = new List<string>();
             GameObject a = new GameObject("A"), b = new GameObject("B");
@@ -214,7 +203,7 @@ Assert.DoesNotContain("_Start", game.Run("wait 3"));
     [Fact]
     public void RequestTurning_ChangesTurnOnlyPastTheFlagAndClampsToTheMaximum()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             Assert.DoesNotContain("Turn", game.Run2(() => Car.RequestTurning(3, false)));
             Assert.Contains("[NativeApp] TurnRight", game.Run2(() => Car.RequestTurning(10, false)));
@@ -229,7 +218,7 @@ Assert.DoesNotContain("_Start", game.Run("wait 3"));
     [Fact]
     public void AccelerateAndBrake_StopAtTheSpeedLimits()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             Car.CurrentSpeed = Car.Speed_Max;
             new StateAccelerate(Car).OnStayState();
@@ -244,15 +233,15 @@ Assert.DoesNotContain("_Start", game.Run("wait 3"));
     [Fact]
     public void SetButtonEnable_TakesSevenFlagsAndIgnoresAnyOtherLength()
     {
-        using (var game = Drive("Button_Control", 0))
+        using (var game = TestGame.Entered("Button_Control", 0))
         {
             GlobalFunction.SendNotification(Notification.CarStatus, new bool[3]);
-            Assert.True(Active("Image_AccNormal"));
+            Assert.True(TestGame.Active("Image_AccNormal"));
             Assert.True(TestGame.Find<Button>("Button_Fire").interactable);
 
             GlobalFunction.SendNotification(Notification.CarStatus, new bool[7]);
-            Assert.True(Active("Image_AccDisable") && !Active("Image_AccNormal"));
-            Assert.True(Active("Image_BrakeDisable"));
+            Assert.True(TestGame.Active("Image_AccDisable") && !TestGame.Active("Image_AccNormal"));
+            Assert.True(TestGame.Active("Image_BrakeDisable"));
             Assert.False(TestGame.Find<Button>("Button_Fire").interactable);
             Assert.False(TestGame.Find<Button>("Button_Performance").interactable);
         }

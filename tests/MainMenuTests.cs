@@ -6,17 +6,10 @@ using Xunit;
 
 public class MainMenuTests
 {
-    static TestGame MainMenu()
-    {
-        var game = new TestGame();
-        game.ToMainMenu();
-        return game;
-    }
-
     [Fact]
     public void CarButtons_SwitchTheShownModel()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             game.Run("click Button_Right");
             Assert.NotNull(GameObject.Find("Car_Blue"));
@@ -31,7 +24,7 @@ public class MainMenuTests
     [Fact]
     public void ChangeCar_WrapsAroundBothWays()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             var cars = TestGame.Proxy<CarProxy>(CarProxy.PROXY_NAME);
             Assert.Equal(1, cars.ChangeCar(-1));
@@ -44,7 +37,7 @@ public class MainMenuTests
     [Fact]
     public void DragOnTheTouchArea_TurnsTheModelAgainstTheFinger()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             game.Run("drag Image_Touch 30 0");
             Assert.Equal(330f, GameObject.Find("ObjectRoot").transform.localEulerAngles.y, 3);
@@ -54,7 +47,7 @@ public class MainMenuTests
     [Fact]
     public void SettingShareAndBluetoothState_ReachTheNativeApp()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             string printed = game.Run("click Button_Setting", "click Button_Share", "host Bluetooth Disconnected");
             Assert.Contains("[NativeApp] Bluetooth", printed);
@@ -68,7 +61,7 @@ public class MainMenuTests
     [InlineData("key Escape")]
     public void BackAndEscape_QuitTheGame(string line)
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             Assert.Contains("[Game] quit", game.Run(line));
             Assert.False(game.Host.Run("wait 1"));
@@ -78,7 +71,7 @@ public class MainMenuTests
     [Fact]
     public void ChangeLanguage_RelocalizesTheOpenMenuAndTheInformation()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             game.Run("host ChangeLanguage 1");
             Assert.Equal("触控", TestGame.Find<Text>("Text_Control").text);
@@ -114,7 +107,7 @@ public class MainMenuTests
     [Fact]
     public void LocalizationProxy_MissingLanguageOrPanelGivesNull()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             var proxy = TestGame.Proxy<LocalizationProxy>(LocalizationProxy.PROXY_NAME);
             Assert.Null(proxy.GetLocalizationData((LanguageType)7));
@@ -129,7 +122,7 @@ public class MainMenuTests
     [Fact]
     public void EnableUserGuide_SendsTheGuideMessageOnceEvenWhileTheMenuIsHidden()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             var messages = TestGame.Capture(NotificationName.SHOW_MESSAGE_NO_BUTTON);
             game.Run("host EnableUserGuide true");
@@ -148,7 +141,7 @@ public class MainMenuTests
     [Fact]
     public void MuteAudio_MutesAndUnmutesEverySource()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             int id = AudioManager.Instance.CreateSound("SONG_01", true);
             Assert.True(id > 0);
@@ -165,7 +158,7 @@ public class MainMenuTests
     [Fact]
     public void TappingTheCar_TransformsTheModelAndTheRobotPartsChangeState()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             var transformer = GameObject.Find("Car_Red").GetComponent<Transformer>();
             game.Run("tap CarForward", "wait 1.1");
@@ -189,7 +182,7 @@ public class MainMenuTests
     [Fact]
     public void HitCollider_FollowUpMovesWrongStatesAndUnknownParts()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             var transformer = GameObject.Find("Car_Red").GetComponent<Transformer>();
             transformer.HitCollider("ButtRight");
@@ -216,7 +209,7 @@ public class MainMenuTests
     [Fact]
     public void LongPressOnTheModel_IsNotATap()
     {
-        using (var game = MainMenu())
+        using (var game = TestGame.MainMenu())
         {
             Physics.s_Target = GameObject.Find("CarForward").GetComponent<Collider>();
             Input.s_MouseDown[0] = true;

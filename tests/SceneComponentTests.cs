@@ -9,17 +9,10 @@ using Xunit;
 
 public class SceneComponentTests
 {
-    static TestGame Menu()
-    {
-        var game = new TestGame();
-        game.ToMainMenu();
-        return game;
-    }
-
     [Fact]
     public void CameraControl_MovesWithTheAxesFasterWithShiftAndTurnsWithTheRightButton()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             game.Run("add Cam CameraControl", "set Cam CameraControl sensitivityMove 6", "set Cam CameraControl sensitivityX 2",
                 "set Cam CameraControl minimumY -60", "set Cam CameraControl maximumY 60", "wait 0.1", "axis Vertical 1");
@@ -41,7 +34,7 @@ public class SceneComponentTests
     [Fact]
     public void ScreenHelpersAndTestComponents_ShowAndLogWhatTheyMeasure()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             string printed = game.Run("add Tools FPSCounter", "add Tools TestRandom", "set Tools TestRandom seed 42",
                 "add Tools TestAnimation", "set Tools TestAnimation tips Press 1", "add Tools TestSystemInfo",
@@ -59,7 +52,7 @@ public class SceneComponentTests
     [Fact]
     public void TestCompress_TurnsUnlitIntoLz4AndBack()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             string bytes = Path.Combine(Application.dataPath, "Resources", "Unlit.bytes");
             string lz4 = Path.Combine(Application.dataPath, "Resources", "Unlit.lz4");
@@ -111,7 +104,7 @@ public class SceneComponentTests
     [Fact]
     public void AudioRecord_RecordsTheLoudPartAndPlaysItBack()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             game.Run("mic " + Wav(Signal((0.5f, 0), (0.6f, 0.8f), (1.5f, 0))), "add Rec AudioRecord", "wait 2.3");
             var speaker = TestGame.Find<AudioSource>("Microphone");
@@ -126,7 +119,7 @@ public class SceneComponentTests
     [Fact]
     public void EnableRecording_CutsOutTheLoudPartAcrossTheClipsWrapAndPlaysIt()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             GameTimeMicrophone();
             game.Run("mic " + Wav(Signal((2.75f, 0), (0.5f, 0.9f), (3f, 0))));
@@ -144,7 +137,7 @@ public class SceneComponentTests
     [Fact]
     public void EnableRecording_TriggersOnlyAboveTheAmbientLevel()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             GameTimeMicrophone();
             game.Run("mic " + Wav(Signal((2f, 0.15f), (0.6f, 0.3f), (1f, 0.15f))));
@@ -158,7 +151,7 @@ public class SceneComponentTests
     [Fact]
     public void ConvertToFloatArray_TrimsTheQuietEnds()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             var manager = AudioManager.Instance;
             typeof(AudioManager).GetField("mAvgSample", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, 0.1f);
@@ -171,7 +164,7 @@ public class SceneComponentTests
     [Fact]
     public void Sounds_AreCreatedStoppedRemovedAndAllStopped()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             var audio = AudioManager.Instance;
             Assert.Equal(-1, audio.CreateSound("Missing", false));
@@ -305,7 +298,7 @@ public class SceneComponentTests
     [Fact]
     public void UIFrontManager_AddsShowsHidesRemovesAndAnimatesObjects()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             var front = UIFrontManager.Instance;
             var box = new GameObject("Box", typeof(Animation));
@@ -338,7 +331,7 @@ public class SceneComponentTests
     [Fact]
     public void InstructionFire_FiresForFiveSecondsThenSlides()
     {
-        using (var game = Menu())
+        using (var game = TestGame.MainMenu())
         {
             game.Run("click Button_Control", "host CheckDevice 0", "wait 0.6");
             var car = (CarController)UnityEngine.Object.FindObjectOfType(typeof(CarController));

@@ -6,22 +6,12 @@ using Xunit;
 
 public class ScreenTests
 {
-    static TestGame Open(string button, int device)
-    {
-        var game = new TestGame();
-        game.ToMainMenu();
-        game.Run("click " + button, "host CheckDevice " + device, "wait 0.6");
-        return game;
-    }
-
     static Button[] Moves() { return GameObject.Find("LayoutGroup_Selection").GetComponentsInChildren<Button>(true).ToArray(); }
-
-    static bool Active(string name) { return GameObject.Find(name) != null; }
 
     [Fact]
     public void Pattern_QueuesRunsPausesResumesAndCloses()
     {
-        using (var game = Open("Button_Pattern", 2))
+        using (var game = TestGame.Entered("Button_Pattern", 2))
         {
             Assert.Contains("[NativeApp] CheckDevice 4", game.Log);
             game.Run("click Button_Forward", "click Button_Backward", "click Button_Transforming");
@@ -29,16 +19,16 @@ public class ScreenTests
             Assert.Single(GameObject.Find("LayoutGroup_Index").transform.Cast<Transform>());
 
             Assert.Contains("[NativeApp] Pattern_Confirm 2002 2003 2011", game.Run("click Button_Confirm"));
-            Assert.True(Active("Button_Pause") && !Active("Button_Confirm") && Active("Image_Selection_Arror"));
+            Assert.True(TestGame.Active("Button_Pause") && !TestGame.Active("Button_Confirm") && TestGame.Active("Image_Selection_Arror"));
 
             game.Run("host Pattern_Finish 2002");
             Assert.False(Moves()[0].interactable);
             Assert.Contains("[NativeApp] Stop", game.Run("click Button_Pause"));
-            Assert.True(Active("Button_Confirm"));
+            Assert.True(TestGame.Active("Button_Confirm"));
             Assert.Contains("[NativeApp] Pattern_Confirm 2003 2011", game.Run("host Pattern_Pause 0"));
             game.Run("host Pattern_Finish 2003", "host Pattern_Finish 2011");
             Assert.All(Moves(), b => Assert.True(b.interactable));
-            Assert.True(Active("Button_Confirm") && !Active("Image_Selection_Arror"));
+            Assert.True(TestGame.Active("Button_Confirm") && !TestGame.Active("Image_Selection_Arror"));
 
             game.Run("click Button_Confirm");
             Assert.Contains("[NativeApp] Stop", game.Run("focus false"));
@@ -46,15 +36,15 @@ public class ScreenTests
             Assert.Empty(Moves());
 
             game.Run("key Escape", "wait 0.1");
-            Assert.False(Active("UI_Pattern"));
-            Assert.True(Active("UI_MainMenu"));
+            Assert.False(TestGame.Active("UI_Pattern"));
+            Assert.True(TestGame.Active("UI_MainMenu"));
         }
     }
 
     [Fact]
     public void PatternProxy_LimitsMovesKeepsProgressOverPauseRefusesAWrongFinishAndResets()
     {
-        using (var game = Open("Button_Pattern", 2))
+        using (var game = TestGame.Entered("Button_Pattern", 2))
         {
             var proxy = TestGame.Proxy<PatternProxy>(PatternProxy.PROXY_NAME);
             var steps = TestGame.Capture(PatternNotify.Showdown);
@@ -88,7 +78,7 @@ public class ScreenTests
     [Fact]
     public void PatternPaging_WrapsAroundAtBothEnds()
     {
-        using (var game = Open("Button_Pattern", 2))
+        using (var game = TestGame.Entered("Button_Pattern", 2))
         {
             var panel = Object.FindObjectOfType(typeof(UI_Pattern)) as UI_Pattern;
             var maxPage = typeof(UI_Pattern).GetField("_maxPage", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -97,10 +87,10 @@ public class ScreenTests
 
             panel.Refresh(-1);
             Assert.Equal(1, page.GetValue(panel));
-            Assert.False(Active("Button_Forward"));
+            Assert.False(TestGame.Active("Button_Forward"));
             panel.Refresh(1);
             Assert.Equal(0, page.GetValue(panel));
-            Assert.True(Active("Button_Forward"));
+            Assert.True(TestGame.Active("Button_Forward"));
             panel.Refresh(3);
             Assert.Equal(1, page.GetValue(panel));
         }
@@ -109,11 +99,11 @@ public class ScreenTests
     [Fact]
     public void Voice_SlidesTheInstructionsRecordsShowsResultsAndCloses()
     {
-        using (var game = Open("Button_Voice", 3))
+        using (var game = TestGame.Entered("Button_Voice", 3))
         {
             var instruction = GameObject.Find("RectTrans_Instruction").transform;
-            Assert.False(Active("RectTrans_Instruction_Voice"));
-            Assert.True(Active("Text_CopyRight"));
+            Assert.False(TestGame.Active("RectTrans_Instruction_Voice"));
+            Assert.True(TestGame.Active("Text_CopyRight"));
             game.Run("wait 1");
             Assert.Equal(-600f, instruction.localPosition.x, 1);
             game.Run("click Button_Left", "wait 1");
@@ -122,27 +112,27 @@ public class ScreenTests
             Assert.Equal(-600f, instruction.localPosition.x, 1);
 
             Assert.Contains("[NativeApp] VoiceControl_Start", game.Run("down Button_Record"));
-            Assert.True(Active("Image_RecordingEffect"));
+            Assert.True(TestGame.Active("Image_RecordingEffect"));
             Assert.Contains("[NativeApp] VoiceControl_End", game.Run("up Button_Record"));
             game.Run("host VoiceControl_ShowResult 1");
-            Assert.True(Active("Image_SucceesEffect") && !Active("Image_ErrorEffect"));
+            Assert.True(TestGame.Active("Image_SucceesEffect") && !TestGame.Active("Image_ErrorEffect"));
             game.Run("host VoiceControl_ShowResult 0");
-            Assert.True(Active("Image_ErrorEffect") && !Active("Image_SucceesEffect"));
+            Assert.True(TestGame.Active("Image_ErrorEffect") && !TestGame.Active("Image_SucceesEffect"));
             game.Run("host VoiceControl_Finish");
-            Assert.False(Active("Image_ErrorEffect") || Active("Image_SucceesEffect"));
+            Assert.False(TestGame.Active("Image_ErrorEffect") || TestGame.Active("Image_SucceesEffect"));
 
-            Assert.False(Active("Text_CopyRight"));
+            Assert.False(TestGame.Active("Text_CopyRight"));
 
             game.Run("click Button_Back", "wait 0.1");
-            Assert.False(Active("UI_Voice"));
-            Assert.True(Active("UI_MainMenu"));
+            Assert.False(TestGame.Active("UI_Voice"));
+            Assert.True(TestGame.Active("UI_MainMenu"));
         }
     }
 
     [Fact]
     public void UserGuide_StepsThroughTheVoiceGroupWithTapsOffThenCloses()
     {
-        using (var game = Open("Button_Voice", 3))
+        using (var game = TestGame.Entered("Button_Voice", 3))
         {
             game.Run("host EnableUserGuide true", "wait 0.6");
             Assert.Equal("Hold the button and speak.", TestGame.Find<Text>("Hint_1").text);
@@ -150,9 +140,9 @@ public class ScreenTests
 
             Assert.Contains("[NativeApp] EnableUserGuide 0", game.Run("click Toggle_DontShow"));
             game.Run("click Image_Touch");
-            Assert.True(Active("Hint_2") && !Active("Hint_1"));
+            Assert.True(TestGame.Active("Hint_2") && !TestGame.Active("Hint_1"));
             game.Run("click Image_Touch", "wait 0.1");
-            Assert.False(Active("UI_UserGuide"));
+            Assert.False(TestGame.Active("UI_UserGuide"));
             Assert.True((bool)typeof(UIFrontManager).GetField("touchEnabled", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UIFrontManager.Instance));
         }
     }
@@ -203,8 +193,8 @@ public class ScreenTests
             Assert.Equal(1f, TestGame.Find<Scrollbar>("Scrollbar_Vertical").value);
 
             game.Run("click Button_Back", "wait 0.1");
-            Assert.False(Active("UI_Information"));
-            Assert.True(Active("UI_MainMenu"));
+            Assert.False(TestGame.Active("UI_Information"));
+            Assert.True(TestGame.Active("UI_MainMenu"));
         }
     }
 

@@ -52,6 +52,24 @@ public sealed class TestGame : IDisposable
         return Run("wait 5", "host RequestVersion 1.0.3", "host Bluetooth Connected");
     }
 
+    /// <summary>A new game at its main menu.</summary>
+    public static TestGame MainMenu()
+    {
+        var game = new TestGame();
+        game.ToMainMenu();
+        return game;
+    }
+
+    /// <summary>The main menu, a mode button and the native app's answer to its device check.</summary>
+    public static TestGame Entered(string button, int device)
+    {
+        var game = MainMenu();
+        game.Run("click " + button, "host CheckDevice " + device, "wait 0.6");
+        return game;
+    }
+
+    public static bool Active(string name) { return GameObject.Find(name) != null; }
+
     public static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name)?.GetComponent<T>();

@@ -248,10 +248,13 @@ public class SceneComponentTests
     [Fact]
     public void ActionManager_DropsFinishedActions()
     {
-        int calls = 0;
-        ActionManager.Add(() => ++calls >= 2);
-        for (int i = 0; i < 5; i++) ActionManager.Update();
-        Assert.Equal(2, calls);
+        using (new TestGame(start: false))
+        {
+            int calls = 0;
+            ActionManager.Add(() => ++calls >= 2);
+            for (int i = 0; i < 5; i++) ActionManager.Update();
+            Assert.Equal(2, calls);
+        }
     }
 
     [Fact]

@@ -30,26 +30,19 @@ namespace PureMVC.Interfaces
     public interface IMediator
     {
         string MediatorName { get; }
-        object ViewComponent { get; set; }
         IList<string> ListNotificationInterests();
         void HandleNotification(INotification notification);
         void OnRegister();
-        void OnRemove();
     }
 
     public interface IFacade : INotifier
     {
         void RegisterProxy(IProxy proxy);
         IProxy RetrieveProxy(string proxyName);
-        IProxy RemoveProxy(string proxyName);
-        bool HasProxy(string proxyName);
         void RegisterCommand(string notificationName, Type commandType);
         void RemoveCommand(string notificationName);
-        bool HasCommand(string notificationName);
         void RegisterMediator(IMediator mediator);
         IMediator RetrieveMediator(string mediatorName);
-        IMediator RemoveMediator(string mediatorName);
-        bool HasMediator(string mediatorName);
     }
 }
 
@@ -59,9 +52,7 @@ namespace PureMVC.Patterns
     public interface IProxy
     {
         string ProxyName { get; }
-        object Data { get; set; }
         void OnRegister();
-        void OnRemove();
         void LoadConfig(Action<bool> OnConfigLoaded);
     }
 }

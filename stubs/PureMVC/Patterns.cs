@@ -77,8 +77,6 @@ namespace PureMVC.Patterns
             if (m_Commands.Remove(notificationName)) RemoveObserver(notificationName, m_Commands);
         }
 
-        public virtual bool HasCommand(string notificationName) { return m_Commands.ContainsKey(notificationName); }
-
         public virtual void RegisterProxy(IProxy proxy)
         {
             m_Proxies[proxy.ProxyName] = proxy;
@@ -86,16 +84,6 @@ namespace PureMVC.Patterns
         }
 
         public virtual IProxy RetrieveProxy(string proxyName) { return m_Proxies.TryGetValue(proxyName, out var p) ? p : null; }
-
-        public virtual IProxy RemoveProxy(string proxyName)
-        {
-            if (!m_Proxies.TryGetValue(proxyName, out var p)) return null;
-            m_Proxies.Remove(proxyName);
-            p.OnRemove();
-            return p;
-        }
-
-        public virtual bool HasProxy(string proxyName) { return m_Proxies.ContainsKey(proxyName); }
 
         public virtual void RegisterMediator(IMediator mediator)
         {
@@ -106,17 +94,6 @@ namespace PureMVC.Patterns
         }
 
         public virtual IMediator RetrieveMediator(string mediatorName) { return m_Mediators.TryGetValue(mediatorName, out var m) ? m : null; }
-
-        public virtual IMediator RemoveMediator(string mediatorName)
-        {
-            if (!m_Mediators.TryGetValue(mediatorName, out var m)) return null;
-            foreach (var name in m.ListNotificationInterests()) RemoveObserver(name, m);
-            m_Mediators.Remove(mediatorName);
-            m.OnRemove();
-            return m;
-        }
-
-        public virtual bool HasMediator(string mediatorName) { return m_Mediators.ContainsKey(mediatorName); }
 
         public virtual void SendNotification(string notificationName) { NotifyObservers(new Notification(notificationName)); }
         public virtual void SendNotification(string notificationName, object body) { NotifyObservers(new Notification(notificationName, body)); }
@@ -133,20 +110,12 @@ namespace PureMVC.Patterns
     {
         public const string NAME = "Proxy";
         protected string m_proxyName;
-        protected object m_data;
 
-        public Proxy() : this(NAME, null) { }
-        public Proxy(string proxyName) : this(proxyName, null) { }
-        public Proxy(string proxyName, object data)
-        {
-            m_proxyName = proxyName ?? NAME;
-            m_data = data;
-        }
+        public Proxy() : this(NAME) { }
+        public Proxy(string proxyName) { m_proxyName = proxyName ?? NAME; }
 
         public virtual string ProxyName { get { return m_proxyName; } }
-        public virtual object Data { get { return m_data; } set { m_data = value; } }
         public virtual void OnRegister() { }
-        public virtual void OnRemove() { }
 
         /// <summary>A proxy with no config of its own has nothing to load and never answers.</summary>
         public void LoadConfig(Action<bool> OnConfigLoaded) { }
@@ -156,22 +125,14 @@ namespace PureMVC.Patterns
     {
         public const string NAME = "Mediator";
         protected string m_mediatorName;
-        protected object m_viewComponent;
 
-        public Mediator() : this(NAME, null) { }
-        public Mediator(string mediatorName) : this(mediatorName, null) { }
-        public Mediator(string mediatorName, object viewComponent)
-        {
-            m_mediatorName = mediatorName ?? NAME;
-            m_viewComponent = viewComponent;
-        }
+        public Mediator() : this(NAME) { }
+        public Mediator(string mediatorName) { m_mediatorName = mediatorName ?? NAME; }
 
         public virtual string MediatorName { get { return m_mediatorName; } }
-        public virtual object ViewComponent { get { return m_viewComponent; } set { m_viewComponent = value; } }
         public virtual IList<string> ListNotificationInterests() { return new List<string>(); }
         public virtual void HandleNotification(INotification notification) { }
         public virtual void OnRegister() { }
-        public virtual void OnRemove() { }
     }
 
     public class SimpleCommand : Notifier, ICommand

@@ -67,7 +67,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public float pitch = 1f;
-        public float volume = 1f;
         bool m_Playing;
         float m_Start;
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get { return 1f / 60f; } }
         public static float time { get { return s_Frame / 60f; } }
         public static float realtimeSinceStartup { get { return time; } }
-        public static int frameCount { get { return s_Frame; } }
     }
 
     public static class Application
@@ -132,7 +131,6 @@ namespace UnityEngine
     public class Renderer : Component { public Material material; }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
 
     public class TextAsset : Object

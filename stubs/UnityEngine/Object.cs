@@ -62,7 +62,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, typeof(Transform)) { }
         public GameObject(string name, params Type[] components)
             : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? typeof(RectTransform) : typeof(Transform))
@@ -212,8 +211,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { EngineLoop.s_Coroutines.Remove(routine); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -251,7 +248,6 @@ namespace UnityEngine
             m_Parent.m_Children.Remove(this);
             m_Parent.m_Children.Insert(Math.Min(Math.Max(index, 0), m_Parent.m_Children.Count), this);
         }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
         /// <summary>Finds a direct child by name, or a descendant by a path of names.</summary>
         public Transform Find(string path)

@@ -11,7 +11,7 @@ public class CompressUtility
         using (var input = File.OpenRead(inFile))
         using (var output = LZ4Stream.Encode(File.Create(outFile)))
         {
-            input.CopyTo(output);
+            SerializeUtility.CopyStream(input, output);
         }
     }
 
@@ -20,7 +20,7 @@ public class CompressUtility
         using (var input = LZ4Stream.Decode(File.OpenRead(inFile)))
         using (var output = File.Create(outFile))
         {
-            input.CopyTo(output);
+            SerializeUtility.CopyStream(input, output);
         }
     }
 }

@@ -182,9 +182,7 @@ namespace Start
 
         static GameObject Find(string name)
         {
-            foreach (var go in EngineLoop.s_Objects.ToArray())
-                if (go.name == name && go.activeInHierarchy) return go;
-            throw new ArgumentException("no active object " + name);
+            return GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
         }
 
         static Type ComponentType(string name)

@@ -43,6 +43,7 @@ public class ViewPrepCommand : SimpleCommand
         Facade.RegisterMediator(new UI_TransformerControllerMediator());
         Facade.RegisterMediator(new UI_InformationMediator());        
         Facade.RegisterMediator(new UI_UserGuideMediator());       
+        Facade.RegisterMediator(new UI_MessageListMediator());
 
     }
 }

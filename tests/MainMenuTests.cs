@@ -120,21 +120,22 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void EnableUserGuide_SendsTheGuideMessageOnceEvenWhileTheMenuIsHidden()
+    public void EnableUserGuide_ShowsTheGuideMessageOnceEvenWhileTheMenuIsHidden()
     {
         using (var game = TestGame.MainMenu())
         {
-            var messages = TestGame.Capture(NotificationName.SHOW_MESSAGE_NO_BUTTON);
             game.Run("host EnableUserGuide true");
-            Assert.Single(messages);
+            Assert.Equal("The UI_MainMenu and control types depend on Bluetooth release.", TestGame.Find<Text>("Text_Message").text);
 
             GlobalFunction.SendNotification(NotificationName.SHOW_MESSAGE_TIP, false);
+            Assert.False(TestGame.Active("UI_MessageList_OTHER"));
             game.Run("host EnableUserGuide true");
-            Assert.Single(messages);
+            Assert.False(TestGame.Active("UI_MessageList_OTHER"));
             GlobalFunction.SendNotification(NotificationName.Common_OpenPanel);
-            Assert.Equal(2, messages.Count);
+            Assert.True(TestGame.Active("UI_MessageList_OTHER"));
+            GlobalFunction.SendNotification(NotificationName.SHOW_MESSAGE_TIP, false);
             GlobalFunction.SendNotification(NotificationName.Common_OpenPanel);
-            Assert.Equal(2, messages.Count);
+            Assert.False(TestGame.Active("UI_MessageList_OTHER"));
         }
     }
 

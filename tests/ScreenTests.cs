@@ -35,7 +35,11 @@ public class ScreenTests
             game.Run("click Button_Resetting", "wait 0.1");
             Assert.Empty(Moves());
 
+            GlobalFunction.SendNotification(NotificationName.SHOW_MESSAGE_NO_BUTTON, "Tip");
+            GlobalFunction.SendNotification(NotificationDefine.CLOSE_MessageList, "UI_Pattern");
+            Assert.True(TestGame.Active("UI_MessageList_OTHER"));
             game.Run("key Escape", "wait 0.1");
+            Assert.False(TestGame.Active("UI_MessageList_OTHER"));
             Assert.False(TestGame.Active("UI_Pattern"));
             Assert.True(TestGame.Active("UI_MainMenu"));
         }

@@ -205,6 +205,12 @@ namespace Start
                 float[] v = text.Split(' ').Select(F).ToArray();
                 value = type == typeof(Vector3) ? new Vector3(v[0], v[1], v[2]) : type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Rect(v[0], v[1], v[2], v[3]);
             }
+            else if (typeof(Component).IsAssignableFrom(type)) value = Find(text).GetComponent(type) ?? throw new ArgumentException(text + " has no " + type.Name);
+            else if (type == typeof(List<AnimationState>))
+            {
+                var animation = Find(text).GetComponent<Animation>() ?? throw new ArgumentException(text + " has no Animation");
+                value = animation.m_Clips.Select(c => animation[c.name]).ToList();
+            }
             else value = Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
             if (field != null) field.SetValue(target, value); else prop.SetValue(target, value);
         }
@@ -235,7 +241,7 @@ namespace Start
             Input.s_Touches.RemoveAll(t => t.fingerId == data.pointerId);
         }
 
-        /// <summary>The active hierarchy with the state a player would see on it.</summary>
+        /// <summary>The active hierarchy with the state a player would see on it, and the clip each model plays.</summary>
         void Show(string root)
         {
             var go = GameObject.Find(root);
@@ -252,6 +258,7 @@ namespace Start
             if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) parts.Add("texture=" + raw.texture.name);
             if (go.GetComponent<Slider>() is Slider slider) parts.Add("value=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             if (go.GetComponent<Toggle>() is Toggle toggle) parts.Add("isOn=" + toggle.isOn);
+            if (go.GetComponent<Animation>() is Animation anim && anim.m_Clips.FirstOrDefault(c => anim.IsPlaying(c.name)) is AnimationClip clip) parts.Add("playing=" + clip.name);
             if (go.GetComponent<Selectable>() is Selectable s && !s.interactable) parts.Add("[not interactable]");
             if (t.localEulerAngles != Vector3.zero) parts.Add("rot=" + t.localEulerAngles);
             if (t.localPosition != Vector3.zero) parts.Add("pos=" + t.localPosition);

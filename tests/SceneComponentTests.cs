@@ -38,7 +38,9 @@ public class SceneComponentTests
         {
             string printed = game.Run("add Tools FPSCounter", "add Tools TestRandom", "set Tools TestRandom seed 42",
                 "add Tools TestAnimation", "set Tools TestAnimation tips Press 1", "add Tools TestSystemInfo",
-                "add Bar AutoAdaptResolution", "wait 1.5", "key F", "show Tools");
+                "set Tools TestAnimation animation2 Model_Car", "set Tools TestAnimation list_AnimationState2 Model_Car",
+                "add Bar AutoAdaptResolution", "wait 1.5", "key F", "key Q", "show ObjectRoot", "show Tools");
+            Assert.Contains("Model_Car playing=CarForward", printed);
             Assert.Contains("label: fps: 60", printed);
             Assert.Contains("label: Press 1", printed);
             Assert.Contains("processorCount - " + Environment.ProcessorCount, printed);
@@ -319,7 +321,7 @@ public class SceneComponentTests
             front.ShowGlassBreakEffect();
             var glass = GameObject.Find("GlassEffect");
             game.Run("wait 0.5");
-            Assert.Equal(0.5f, glass.GetComponent<Renderer>().material.GetColor("_Color").a, 1);
+            Assert.Equal(0.5f, glass.GetComponent<Renderer>().material.m_Colors["_Color"].a, 1);
             game.Run("wait 0.6");
             Assert.False(glass.activeSelf);
 

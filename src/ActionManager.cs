@@ -2,13 +2,13 @@ using System.Collections.Generic;
 
 
 /// <summary>
-/// 行为管理器
-/// </summary>
-/// <summary>
 /// A per-frame action; returning true means it is finished and leaves the list.
 /// </summary>
 public delegate bool ActionAsync();
 
+/// <summary>
+/// 行为管理器
+/// </summary>
 public static class ActionManager
 {
     /// <summary>

@@ -37,7 +37,6 @@ public class LocalizationMediator : BaseMediator
     {
         // The body must be a boxed int; any other boxed type makes the unboxing cast throw.
         LanguageType type = (LanguageType)(int)notification.Body;
-        // Throws a null reference if the proxy field is still unset when this runs.
         m_LocalizationProxy.ChangeLanguage(type);
     }
 

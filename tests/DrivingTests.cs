@@ -108,7 +108,7 @@ public class DrivingTests
 
             game.Run("down Button_Back", "up Button_Back");
             Assert.False(Car.IsPerformancing);
-Assert.DoesNotContain("_Start", game.Run("wait 3"));
+            Assert.DoesNotContain("_Start", game.Run("wait 3"));
         }
     }
 

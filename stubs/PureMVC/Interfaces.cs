@@ -32,7 +32,6 @@ namespace PureMVC.Interfaces
         string MediatorName { get; }
         IList<string> ListNotificationInterests();
         void HandleNotification(INotification notification);
-        void OnRegister();
     }
 
     public interface IFacade : INotifier
@@ -40,9 +39,7 @@ namespace PureMVC.Interfaces
         void RegisterProxy(IProxy proxy);
         IProxy RetrieveProxy(string proxyName);
         void RegisterCommand(string notificationName, Type commandType);
-        void RemoveCommand(string notificationName);
         void RegisterMediator(IMediator mediator);
-        IMediator RetrieveMediator(string mediatorName);
     }
 }
 
@@ -52,7 +49,6 @@ namespace PureMVC.Patterns
     public interface IProxy
     {
         string ProxyName { get; }
-        void OnRegister();
         void LoadConfig(Action<bool> OnConfigLoaded);
     }
 }

@@ -80,7 +80,6 @@ namespace PureMVC.Patterns
         public virtual void RegisterProxy(IProxy proxy)
         {
             m_Proxies[proxy.ProxyName] = proxy;
-            proxy.OnRegister();
         }
 
         public virtual IProxy RetrieveProxy(string proxyName) { return m_Proxies.TryGetValue(proxyName, out var p) ? p : null; }
@@ -90,10 +89,7 @@ namespace PureMVC.Patterns
             if (m_Mediators.ContainsKey(mediator.MediatorName)) return;
             m_Mediators[mediator.MediatorName] = mediator;
             foreach (var name in mediator.ListNotificationInterests()) AddObserver(name, mediator, mediator.HandleNotification);
-            mediator.OnRegister();
         }
-
-        public virtual IMediator RetrieveMediator(string mediatorName) { return m_Mediators.TryGetValue(mediatorName, out var m) ? m : null; }
 
         public virtual void SendNotification(string notificationName) { NotifyObservers(new Notification(notificationName)); }
         public virtual void SendNotification(string notificationName, object body) { NotifyObservers(new Notification(notificationName, body)); }
@@ -111,11 +107,9 @@ namespace PureMVC.Patterns
         public const string NAME = "Proxy";
         protected string m_proxyName;
 
-        public Proxy() : this(NAME) { }
         public Proxy(string proxyName) { m_proxyName = proxyName ?? NAME; }
 
         public virtual string ProxyName { get { return m_proxyName; } }
-        public virtual void OnRegister() { }
 
         /// <summary>A proxy with no config of its own has nothing to load and never answers.</summary>
         public void LoadConfig(Action<bool> OnConfigLoaded) { }
@@ -132,7 +126,6 @@ namespace PureMVC.Patterns
         public virtual string MediatorName { get { return m_mediatorName; } }
         public virtual IList<string> ListNotificationInterests() { return new List<string>(); }
         public virtual void HandleNotification(INotification notification) { }
-        public virtual void OnRegister() { }
     }
 
     public class SimpleCommand : Notifier, ICommand

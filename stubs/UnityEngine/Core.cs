@@ -123,9 +123,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+        internal Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
-        public Color GetColor(string propertyName) { return m_Colors.TryGetValue(propertyName, out var c) ? c : Color.white; }
     }
 
     public class Renderer : Component { public Material material; }
@@ -205,7 +204,6 @@ namespace UnityEngine
     public static class GUI
     {
         internal static List<string> s_Labels = new List<string>();
-        public static void Label(Rect position, string text) { s_Labels.Add(text); }
         public static void Label(Rect position, string text, GUIStyle style) { s_Labels.Add(text); }
     }
 }

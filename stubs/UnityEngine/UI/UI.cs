@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI: graphics, selectables and layout groups with the state that the game
-// reads and writes. Nothing is drawn; a Button click raises onClick, a Toggle click flips it, and
-// Toggle and Dropdown value changes raise onValueChanged.
+// reads and writes. Nothing is drawn; a Toggle click flips it, and Toggle and Dropdown value changes
+// raise onValueChanged.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -8,7 +8,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
         public bool raycastTarget = true;
     }
 
@@ -44,12 +43,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public void OnPointerClick(PointerEventData eventData) { if (interactable) onClick.Invoke(); }
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable { public float value; }
 

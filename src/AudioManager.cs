@@ -188,7 +188,7 @@ public class AudioManager : MonoBehaviour
         }
 
         AudioClip lAudioClip;
-        if (!mResourceCaches.TryGetValue(name, out lAudioClip))
+        if (!mBGMCaches.TryGetValue(name, out lAudioClip))
         {
             return;
         }
@@ -222,7 +222,7 @@ public class AudioManager : MonoBehaviour
 
         //AudioClip
         AudioClip lAudioClip;
-        if (!mBGMCaches.TryGetValue(name, out lAudioClip))
+        if (!mResourceCaches.TryGetValue(name, out lAudioClip))
         {
             return -1;
         }
@@ -349,10 +349,12 @@ public class AudioManager : MonoBehaviour
 
 
         //Microphone
-        mMicSource.mute = mIsMute;
+        if (mMicSource != null)
+            mMicSource.mute = mIsMute;
 
         //BGM
-        mMusicSource.mute = mIsMute;
+        if (mMusicSource != null)
+            mMusicSource.mute = mIsMute;
 
     }
 
@@ -501,24 +503,24 @@ public class AudioManager : MonoBehaviour
 
         if (lDelta > 1)
         {
-            lSamples = new float[lDelta - 1];
+            lSamples = new float[lDelta];
             mMicClip.GetData(lSamples, mLastMicPos);
         }
         else
         {
             //The microphone position wrapped around the looping clip
             lDelta += MAX_SAMPLES_LIMIT;
-            lSamples = new float[lDelta + 1];
+            lSamples = new float[lDelta];
 
             float[] lClipData = new float[MAX_SAMPLES_LIMIT];
             mMicClip.GetData(lClipData, 0);
 
             //Copy Tail
-            int lTailLength = MAX_SAMPLES_LIMIT - (mLastMicPos + 1);
-            System.Array.Copy(lClipData, mLastMicPos + 1, lSamples, 0, lTailLength);
+            int lTailLength = MAX_SAMPLES_LIMIT - mLastMicPos;
+            System.Array.Copy(lClipData, mLastMicPos, lSamples, 0, lTailLength);
 
             //Copy Head
-            System.Array.Copy(lClipData, 0, lSamples, lTailLength, lMicPos + 1);
+            System.Array.Copy(lClipData, 0, lSamples, lTailLength, lMicPos);
         }
 
         if (lSamples != null && lSamples.Length > 0)

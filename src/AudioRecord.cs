@@ -103,20 +103,20 @@ public class AudioRecord : MonoBehaviour {
         {
             //Array overstep boundary
             deltaSamples += MAX_SAMPLES_LIMIT;
-            needSamples = new float[deltaSamples + 1];
+            needSamples = new float[deltaSamples];
             float[] bufSamples = new float[MAX_SAMPLES_LIMIT];
 
             clipRecord.GetData(bufSamples, 0);
 
-            // Samples after start up to the buffer end; the remaining delta + 1 come from the
-            // buffer start.
-            int cnt_ambient = MAX_SAMPLES_LIMIT - (start + 1);
-            Array.Copy(bufSamples, start + 1, needSamples, 0, cnt_ambient);
-            Array.Copy(bufSamples, 0, needSamples, cnt_ambient, delta + 1);
+            // Samples from start up to the buffer end; the remaining delta come from the buffer
+            // start.
+            int cnt_ambient = MAX_SAMPLES_LIMIT - start;
+            Array.Copy(bufSamples, start, needSamples, 0, cnt_ambient);
+            Array.Copy(bufSamples, 0, needSamples, cnt_ambient, delta);
         }
         else
         {
-            needSamples = new float[deltaSamples - 1];
+            needSamples = new float[deltaSamples];
             clipRecord.GetData(needSamples, start);
         }
 

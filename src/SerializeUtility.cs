@@ -101,7 +101,8 @@ public class SerializeUtility
 
     /// <summary>
     /// Value types come back as the boxed value; reference types need a parameterless constructor
-    /// for Activator. Only public fields and properties with a public setter are copied.
+    /// for Activator. Only public fields, properties with a public setter and the items of a list
+    /// or dictionary are copied.
     /// </summary>
     public static object DeepCopy(object obj)
     {
@@ -140,7 +141,9 @@ public class SerializeUtility
                 {
                     PropertyInfo pi = (PropertyInfo)i;
                     MethodInfo mi = pi.GetSetMethod(false);
-                    if (mi != null)
+                    // An indexer cannot be read without an index; a list's or dictionary's items
+                    // are copied below.
+                    if (mi != null && pi.GetIndexParameters().Length == 0)
                     {
                         object objValue = pi.GetValue(obj, null);
                         if (objValue is System.ICloneable)
@@ -151,6 +154,17 @@ public class SerializeUtility
                         pi.SetValue(returnValue, DeepCopy(objValue), null);
                     }
                 }
+            }
+
+            if (obj is System.Collections.IList)
+            {
+                foreach (object item in (System.Collections.IList)obj)
+                    ((System.Collections.IList)returnValue).Add(item is System.ICloneable ? ((System.ICloneable)item).Clone() : DeepCopy(item));
+            }
+            else if (obj is System.Collections.IDictionary)
+            {
+                foreach (System.Collections.DictionaryEntry entry in (System.Collections.IDictionary)obj)
+                    ((System.Collections.IDictionary)returnValue).Add(entry.Key, entry.Value is System.ICloneable ? ((System.ICloneable)entry.Value).Clone() : DeepCopy(entry.Value));
             }
         }
         return returnValue;

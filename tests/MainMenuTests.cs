@@ -144,15 +144,21 @@ public class MainMenuTests
     {
         using (var game = TestGame.MainMenu())
         {
-            int id = AudioManager.Instance.CreateSound("SONG_01", true);
+            TestGame.AddSoundEffect("Horn");
+            int id = AudioManager.Instance.CreateSound("Horn", true);
             Assert.True(id > 0);
-            var sources = new[] { "BGM", "Microphone", "SONG_01" };
+            var sources = new[] { "BGM", "Microphone", "Horn" };
 
             game.Run("host MuteAudio 1");
             foreach (var name in sources) Assert.True(TestGame.Find<AudioSource>(name).mute, name);
 
             game.Run("host MuteAudio 0");
             foreach (var name in sources) Assert.False(TestGame.Find<AudioSource>(name).mute, name);
+        }
+        // Before the scene's AudioManager starts, the one made on demand has no sources.
+        using (var game = new TestGame(start: false))
+        {
+            Assert.DoesNotContain("[Script]", game.Run("host MuteAudio 1"));
         }
     }
 

@@ -164,33 +164,38 @@ public class SceneComponentTests
     }
 
     [Fact]
-    public void Sounds_AreCreatedStoppedRemovedAndAllStopped()
+    public void SoundsAndMusic_PlayFromTheirOwnCachesAndSoundsAreStoppedAndRemoved()
     {
         using (var game = TestGame.MainMenu())
         {
             var audio = AudioManager.Instance;
-            Assert.Equal(-1, audio.CreateSound("Missing", false));
-            int a = audio.CreateSound("SONG_01", true), b = audio.CreateSound("SONG_02", true);
-            var sourceA = TestGame.Find<AudioSource>("SONG_01");
+            Assert.Equal(-1, audio.CreateSound("SONG_01", false));
+            audio.PlayMusic("SONG_02");
+            Assert.True(TestGame.Find<AudioSource>("BGM").isPlaying);
+            Assert.Equal("SONG_02", TestGame.Find<AudioSource>("BGM").clip.name);
+
+            foreach (var name in new[] { "Horn", "Engine", "Beep" }) TestGame.AddSoundEffect(name);
+            int a = audio.CreateSound("Horn", true), b = audio.CreateSound("Engine", true);
+            var sourceA = TestGame.Find<AudioSource>("Horn");
             Assert.True(sourceA.isPlaying);
             audio.StopSound(a);
             Assert.False(sourceA.isPlaying);
             audio.RemoveSound(a);
             game.Run("wait 0.1");
-            Assert.Null(GameObject.Find("SONG_01"));
+            Assert.Null(GameObject.Find("Horn"));
             audio.StopAllSound();
             game.Run("wait 0.1");
-            Assert.Null(GameObject.Find("SONG_02"));
-            int c = audio.CreateSound("SONG_03", false);
+            Assert.Null(GameObject.Find("Engine"));
+            int c = audio.CreateSound("Beep", false);
             game.Run("wait 0.2");
-            Assert.Null(GameObject.Find("SONG_03"));
+            Assert.Null(GameObject.Find("Beep"));
         }
     }
 
     [Serializable]
     public class Inner { public int[] values; public string label; }
     [Serializable]
-    public class Outer { public int count; public Vector3 place; public Inner inner; public Inner Property { get; set; } }
+    public class Outer { public int count; public Vector3 place; public Inner inner; public Inner Property { get; set; } public List<Inner> list; public Dictionary<string, Inner> map; }
 
     [Fact]
     public void SerializeUtility_RoundTripsFilesCopiesDeeplyAndCopiesStreams()
@@ -198,7 +203,7 @@ public class SceneComponentTests
         using (var game = new TestGame(start: false))
         {
             string path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "sub/data.json");
-            var outer = new Outer { count = 3, place = new Vector3(1, 2, 3), inner = new Inner { values = new[] { 4, 5 }, label = "x" }, Property = new Inner { label = "p" } };
+            var outer = new Outer { count = 3, place = new Vector3(1, 2, 3), inner = new Inner { values = new[] { 4, 5 }, label = "x" }, Property = new Inner { label = "p" }, list = new List<Inner> { new Inner { label = "l" } }, map = new Dictionary<string, Inner> { { "k", new Inner { label = "m" } } } };
             SerializeUtility.SerializeToFile(path, outer);
             var read = SerializeUtility.DeserializeFormFile<Outer>(path);
             Assert.Equal(3, read.count);
@@ -212,6 +217,10 @@ public class SceneComponentTests
             Assert.NotSame(outer.inner.values, copy.inner.values);
             Assert.Equal("p", copy.Property.label);
             Assert.NotSame(outer.Property, copy.Property);
+            Assert.Equal("l", copy.list[0].label);
+            Assert.NotSame(outer.list[0], copy.list[0]);
+            Assert.Equal("m", copy.map["k"].label);
+            Assert.NotSame(outer.map["k"], copy.map["k"]);
             copy.inner.values[0] = 9;
             Assert.Equal(4, outer.inner.values[0]);
 

@@ -80,6 +80,13 @@ public sealed class TestGame : IDisposable
         return PureMVC.Patterns.Facade.Instance.RetrieveProxy(name) as T;
     }
 
+    /// <summary>Puts a short clip into the AudioManager's sound-effect cache under this name.</summary>
+    public static void AddSoundEffect(string name)
+    {
+        var effects = (Dictionary<string, AudioClip>)typeof(AudioManager).GetField("mResourceCaches", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AudioManager.Instance);
+        effects[name] = Resources.Load<AudioClip>("Audio/BGM/SONG_01");
+    }
+
     /// <summary>Records every notification of these names from now on.</summary>
     public static List<PureMVC.Interfaces.INotification> Capture(params string[] names)
     {

@@ -47,10 +47,13 @@ public class BaseMediator : Mediator
         if(m_dicHandler.ContainsKey(notificationID))
         {
             m_dicHandler[notificationID] -= action;
-            // Removing the last handler leaves the key with a null value, and HandleNotification
-            // skips it only because the name is also dropped from the interest list.
+            // Removing the last handler drops the name, so a notification the facade still
+            // delivers finds no handler and is ignored.
             if(m_dicHandler[notificationID] == null)
+            {
+                m_dicHandler.Remove(notificationID);
                 m_listNotifications.Remove(notificationID);
+            }
         }
     }
 

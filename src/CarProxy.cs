@@ -127,8 +127,8 @@ public class CarProxy :Proxy ,IPlayGroundControllerEventListener, IProxy
             CarController car = carControllerObj.AddComponent<CarController>();
             car.Initialize(data, controlType);
 
-            // Reuses an existing RoadManager object, but a new RoadManager component is added on
-            // every call.
+            // Reuses an existing RoadManager object and its RoadManager component, so one manager
+            // follows the new car.
             GameObject roadManager = GameObject.Find("RoadManager");
             if (roadManager == null)
             {
@@ -136,7 +136,9 @@ public class CarProxy :Proxy ,IPlayGroundControllerEventListener, IProxy
             }
             roadManager.transform.localPosition = Vector3.zero;
 
-            RoadManager rm = roadManager.AddComponent<RoadManager>();
+            RoadManager rm = roadManager.GetComponent<RoadManager>();
+            if (rm == null)
+                rm = roadManager.AddComponent<RoadManager>();
             rm.Initialize(car.transform);
          },null);
     }

@@ -131,12 +131,13 @@ public class RoadManager : MonoBehaviour {
                 RandomRoad(_roadGO.transform);
                 allRoads.Add(_zStep, _roadGO.transform);
             } else {
-                // The callback captures its own _zStep, because C# loops give each iteration a
-                // fresh variable. Each loaded piece is therefore placed at the step that requested
-                // it.
+                // The callback captures its own copy of _zStep, because a for loop shares one
+                // variable across iterations. Each loaded piece is therefore placed at the step
+                // that requested it.
+                int _step = _zStep;
                 XPrefabLoader.LoadPrefab(dcX0B36BwBKaqNrZBJ.M18SFxoHtpedhJjMK9.O5RhFwsPCb(2028), (GameObject obj) => {
                     obj.transform.SetParent(rootOfRoad);
-                    obj.transform.position = Vector3.forward * (float)_zStep * 288f;
+                    obj.transform.position = Vector3.forward * (float)_step * 288f;
                     // The offset is read from the first loaded piece only. CreateRandomPos
                     // subtracts it from every position it makes.
                     if (objectOffset == Vector3.zero) {
@@ -153,7 +154,7 @@ public class RoadManager : MonoBehaviour {
                         }
                     }
                     RandomRoad(obj.transform);
-                    allRoads.Add(_zStep, obj.transform);
+                    allRoads.Add(_step, obj.transform);
                     // The loaded object itself becomes the template, so later pieces are clones of
                     // a piece already in use.
                     roadPrefab = obj;

@@ -70,11 +70,11 @@ public partial class TimeManager : Singleton<TimeManager>
         //添加到一个行为
         ActionManager.Add(() =>
         {
-            // A stopped timer is only removed from the list, so its delegate stays in
-            // ActionManager and returns false every frame.
+            // A stopped timer is gone from the list, so its delegate finishes and leaves
+            // ActionManager.
             if (!timer_list.Exists((item) => { return item.ID == timer.ID; }))
             {
-                return false;
+                return true;
             }
 
             //倒计时行为

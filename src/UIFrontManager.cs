@@ -120,7 +120,7 @@ public class UIFrontManager : Singleton<UIFrontManager> {
 		}
 		// Dropping the key keeps the active list from pointing at a destroyed object.
 		if(currentActiveObjectKeys.Contains(name)) {
-			currentActiveObjectKeys.Remove(name);
+			currentActiveObjectKeys.RemoveAll(key => key == name);
 		}
 	}
 

@@ -76,8 +76,6 @@ public class UIMediator : BaseMediator
             return;
 
         m_IsOpening = true;
-        // On a load error the callback never runs, so m_IsOpening stays true and later opens only
-        // log the error.
         XPrefabLoader.LoadPrefab(m_PanelName, (go) =>
         {
             GlobalFunction.AttachToUIRoot(go.transform);
@@ -148,6 +146,7 @@ public class UIMediator : BaseMediator
     protected virtual void OnPackError(string assetName)
     {
         Debug.LogError(assetName + LocalizationManager.Instance.GetLocalizationStr(5308));
+        m_IsOpening = false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

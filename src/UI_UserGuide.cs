@@ -64,8 +64,6 @@ public class UI_UserGuide : BasePanel
                     m_CurrGuideGroupTra = tempValue.transform;
 
                     m_CurrInstructionIndex = 0;
-                    // Index 0 shows only the first hint in the group and hides the rest.
-                    Next_Private(m_CurrInstructionIndex);
 
                     m_CurrGuideGroupTra.gameObject.SetActive(true);
                     Image_Touch.gameObject.SetActive(true);
@@ -79,6 +77,10 @@ public class UI_UserGuide : BasePanel
                     }
                 }
             }
+
+            // Index 0 shows only the first hint in the group and hides the rest; a group with no
+            // hints ends at once, after the loop, as it removes groups from the dictionary.
+            Next_Private(m_CurrInstructionIndex);
 
             Transform parentTra = transform.parent;
             if (parentTra != null)

@@ -137,6 +137,7 @@ public class DrivingTests
 
             game.Run("click Button_Control", "host CheckDevice 0", "wait 0.6");
             Assert.True(TestGame.Active("UI_CarController"));
+            Assert.Single(GameObject.Find("RoadManager").GetComponentsInChildren<RoadManager>());
         }
     }
 

@@ -162,15 +162,17 @@ public class ScreenTests
             panel.Image_Touch = new GameObject("Touch", typeof(Image)).GetComponent<Image>();
             panel.Toggle_DontShow = new GameObject("Toggle", typeof(Toggle)).GetComponent<Toggle>();
             panel.UserGuide = new GameObject("UserGuide", typeof(RectTransform)).transform as RectTransform;
-            foreach (var name in new[] { "UI_Pattern-Bluetooth_A_1", "UI_Pattern-Bluetooth_B", "UI_Voice-Bluetooth" })
+            foreach (var name in new[] { "UI_Pattern-Bluetooth_A_1", "UI_Pattern-Bluetooth_B", "UI_Voice-Bluetooth", "UI_Information-Bluetooth" })
             {
                 var group = new GameObject(name);
                 group.transform.SetParent(panel.UserGuide);
-                new GameObject("Hint").transform.SetParent(group.transform);
+                if (name != "UI_Information-Bluetooth") new GameObject("Hint").transform.SetParent(group.transform);
             }
             var oldPlayer = TestGame.Capture(E_NotificationType.GuideEffect_OldPlayer);
             panel.Initialize();
 
+            panel.ShowUserGuide("UI_Information-Bluetooth");
+            Assert.False(panel.Image_Touch.gameObject.activeSelf);
             panel.ShowUserGuide("UI_Pattern-Bluetooth_A_1");
             panel.Next();
             game.Run("wait 0.1");

@@ -49,8 +49,31 @@ public class StartupTests
         public void Open() { OpenPanel(null); }
     }
 
+    class PingMediator : BaseMediator
+    {
+        public int Count;
+        public PingMediator() { RegNotificationAndHandler("Ping", Ping); }
+        void Ping(PureMVC.Interfaces.INotification notification) { Count++; }
+        public void Drop() { UnRegNotificationAndHandler("Ping", Ping); }
+    }
+
     [Fact]
-    public void OpenPanel_WhileTheFirstLoadIsPending_DoesNotLoadAgain()
+    public void BaseMediator_IgnoresANameWhoseLastHandlerWasRemoved()
+    {
+        using (var game = new TestGame(start: false))
+        {
+            ApplicationFacade.GetInstance().Startup();
+            var mediator = new PingMediator();
+            Facade.Instance.RegisterMediator(mediator);
+            GlobalFunction.SendNotification("Ping");
+            mediator.Drop();
+            GlobalFunction.SendNotification("Ping");
+            Assert.Equal(1, mediator.Count);
+        }
+    }
+
+    [Fact]
+    public void OpenPanel_AfterAFailedLoad_LoadsAgain()
     {
         using (var game = new TestGame(start: false))
         {
@@ -60,8 +83,8 @@ public class StartupTests
             mediator.Open();
             mediator.Open();
 
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Log, "UI_Missing could not be loaded"));
-            Assert.Contains("The panel UI_Missing is still loading.", game.Log);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(game.Log, "UI_Missing could not be loaded").Count);
+            Assert.DoesNotContain("is still loading", game.Log);
         }
     }
 }

@@ -19,6 +19,8 @@ namespace UnityStandardAssets.Utility
         {
             // Real time is used so the readout is unaffected by time scaling.
             m_TimeCounter = Time.realtimeSinceStartup + 0.5f;
+            // The label is drawn from the screen's top-left corner.
+            m_Rect = new Rect(0, 0, Screen.width, Screen.height);
         }
 
         // Update is called once per frame

@@ -13,13 +13,13 @@ public class UI_PatternMediator : UIMediator
 {
     #region Member Properties
     /// <summary>
-    /// Hides the base panel with a typed view; null when the panel is not of this type or not open.
+    /// The base panel as a UI_Pattern; null when the panel is not of this type or not open.
     /// </summary>
-    public new UI_Pattern Panel { get { return m_Panel as UI_Pattern; } }
+    public UI_Pattern Panel { get { return m_Panel as UI_Pattern; } }
     #endregion
 
     #region Public Properties
-    public new const string MEDIATOR_NAME = "UI_PatternMediator";
+    public const string MEDIATOR_NAME = "UI_PatternMediator";
     #endregion
 
     #region Private Properties

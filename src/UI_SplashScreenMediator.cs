@@ -10,11 +10,11 @@ using UnityEngine;
 public class UI_SplashScreenMediator : UIMediator
 {
     #region Member Properties
-    public new UI_SplashScreen Panel { get { return m_Panel as UI_SplashScreen; } }
+    public UI_SplashScreen Panel { get { return m_Panel as UI_SplashScreen; } }
     #endregion
 
     #region Public Properties
-    public new const string MEDIATOR_NAME = "UI_SplashScreenMediator";
+    public const string MEDIATOR_NAME = "UI_SplashScreenMediator";
     #endregion
 
     #region Methods

@@ -9,12 +9,8 @@ using UnityEngine.UI;
 /// </summary>
 public class UI_UserGuideMediator : UIMediator
 {
-    /// <summary>
-    /// The name hides the base constant, so lookups must use this class's name rather than the base
-    /// one.
-    /// </summary>
-    public new const string MEDIATOR_NAME = "UI_UserGuideMediator";
-    public new UI_UserGuide Panel { get { return m_Panel as UI_UserGuide; } }
+    public const string MEDIATOR_NAME = "UI_UserGuideMediator";
+    public UI_UserGuide Panel { get { return m_Panel as UI_UserGuide; } }
 
     // 不再显示引导的标记
     bool m_bDontShow = false;

@@ -9,11 +9,8 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class UI_VoiceMediator : UIMediator
 {
-    /// <summary>
-    /// The name hides the base constant so this mediator registers under its own name.
-    /// </summary>
-    public new const string MEDIATOR_NAME = "UI_VoiceMediator";
-    public new UI_Voice Panel { get { return m_Panel as UI_Voice; } }
+    public const string MEDIATOR_NAME = "UI_VoiceMediator";
+    public UI_Voice Panel { get { return m_Panel as UI_Voice; } }
 
     // ----------------------------------------------------------------------类内变量   
     bool m_showInstruction = false;

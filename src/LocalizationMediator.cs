@@ -35,8 +35,9 @@ public class LocalizationMediator : BaseMediator
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ChangeLocalizationLanguage(INotification notification)
     {
-        // The body must be a boxed int; any other boxed type makes the unboxing cast throw.
-        LanguageType type = (LanguageType)(int)notification.Body;
+        // The body must be a boxed int or LanguageType; any other boxed type makes the unboxing
+        // cast throw.
+        LanguageType type = (LanguageType)notification.Body;
         m_LocalizationProxy.ChangeLanguage(type);
     }
 

@@ -165,9 +165,8 @@ public class UI_CarControllerMediator : UIMediator
     {
         if(Panel != null)
         {
-            // The body is cast to int first and then to the enum, so it must be a boxed int. A
-            // boxed TransformingState would fail the unboxing cast.
-            TransformingState state = (TransformingState)(int)notification.Body;
+            // The body must be a boxed TransformingState or int.
+            TransformingState state = (TransformingState)notification.Body;
 
             switch (state)
             {

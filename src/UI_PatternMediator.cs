@@ -48,9 +48,8 @@ public class UI_PatternMediator : UIMediator
 
     public void AddInstruction(INotification notification)
     {
-        // The body arrives boxed as an int, so it is unboxed to int before the enum cast; a boxed
-        // APICommand would fail here.
-        APICommand commandType = (APICommand)((int)notification.Body);
+        // The body arrives as a boxed APICommand; a boxed int unboxes to the enum as well.
+        APICommand commandType = (APICommand)notification.Body;
 
         Panel.AddInstruction(commandType);
     }
@@ -66,7 +65,7 @@ public class UI_PatternMediator : UIMediator
         // then.
         if (Panel != null)
         {
-            APICommand commandType = (APICommand)((int)notification.Body);
+            APICommand commandType = (APICommand)notification.Body;
 
             m_PatternProxy.PatternFinish(commandType);
         }

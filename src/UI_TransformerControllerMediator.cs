@@ -232,9 +232,8 @@ public class UI_TransformerControllerMediator : UIMediator
         {
             return;
         }
-        // The body is expected to be a boxed int and is converted to the enum from that int.
-        TransformingState value = (TransformingState)(int)notification.Body;
-        TransformingState state = value;
+        // The body is expected to be a boxed TransformingState or int.
+        TransformingState state = (TransformingState)notification.Body;
         // Only Transformer mode shows the panel. Car, Transforming and Reset hide it. Any other
         // value leaves the panel as it is.
         switch (state)

@@ -51,7 +51,7 @@ public class AutoAdaptResolution : MonoBehaviour
 
         var curResolution = scaler.referenceResolution;
         // Reference aspect ratio, width over height, taken from the canvas scaler.
-        float scaleHeight = (float)curResolution.x / scaler.referenceResolution.y;
+        float scaleHeight = curResolution.x / scaler.referenceResolution.y;
 
 
         float f = (float)mLastScreenWidth / (float)mLastScreenHeight;

@@ -53,11 +53,11 @@ public class GameProxy : Proxy
 	/// </summary>
 	void LoadAllConfig()
 	{
-		// Casts to IProxy so each proxy's LoadConfig can be called through one list; every proxy
-		// added must implement it.
-		proxyList.Add((IProxy)GlobalFunction.GetProxy<CarProxy>(CarProxy.PROXY_NAME));
-		proxyList.Add((IProxy)GlobalFunction.GetProxy<InformationProxy>(InformationProxy.PROXY_NAME));
-		proxyList.Add((IProxy)GlobalFunction.GetProxy<LocalizationProxy>(LocalizationProxy.PROXY_NAME));
+		// Each proxy's LoadConfig is called through one list of IProxy; every proxy added must
+		// implement it.
+		proxyList.Add(GlobalFunction.GetProxy<CarProxy>(CarProxy.PROXY_NAME));
+		proxyList.Add(GlobalFunction.GetProxy<InformationProxy>(InformationProxy.PROXY_NAME));
+		proxyList.Add(GlobalFunction.GetProxy<LocalizationProxy>(LocalizationProxy.PROXY_NAME));
 
 		// _count holds loads still pending; each successful callback decrements it and the last
 		// one starts the game.

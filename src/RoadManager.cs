@@ -120,14 +120,14 @@ public class RoadManager : MonoBehaviour {
 
             if (_road != null) {
                 // Each piece sits at step * 288 along z, so step 2 lands at z = 576.
-                _road.position = Vector3.forward * (float)_zStep * 288f;
+                _road.position = Vector3.forward * _zStep * 288f;
                 RandomRoad(_road);
                 allRoads.Add(_zStep, _road);
             } else if (roadPrefab != null) {
                 GameObject _roadGO = Instantiate(roadPrefab);
                 _roadGO.name = roadPrefab.name;
                 _roadGO.transform.SetParent(rootOfRoad);
-                _roadGO.transform.position = Vector3.forward * (float)_zStep * 288f;
+                _roadGO.transform.position = Vector3.forward * _zStep * 288f;
                 RandomRoad(_roadGO.transform);
                 allRoads.Add(_zStep, _roadGO.transform);
             } else {
@@ -137,7 +137,7 @@ public class RoadManager : MonoBehaviour {
                 int _step = _zStep;
                 XPrefabLoader.LoadPrefab(dcX0B36BwBKaqNrZBJ.M18SFxoHtpedhJjMK9.O5RhFwsPCb(2028), (GameObject obj) => {
                     obj.transform.SetParent(rootOfRoad);
-                    obj.transform.position = Vector3.forward * (float)_step * 288f;
+                    obj.transform.position = Vector3.forward * _step * 288f;
                     // The offset is read from the first loaded piece only. CreateRandomPos
                     // subtracts it from every position it makes.
                     if (objectOffset == Vector3.zero) {

@@ -21,7 +21,7 @@ public class XPrefabLoader
         GameObject local = Resources.Load<GameObject>(assetName);
         if (local != null)
         {
-            local = UnityEngine.Object.Instantiate(local) as GameObject;
+            local = UnityEngine.Object.Instantiate(local);
             if (local != null)
             {
                 // Instantiate names the copy with a "(Clone)" suffix; renaming keeps it findable

@@ -7,10 +7,10 @@ public class AudioManager : MonoBehaviour
     public const int FREQUENCY                  = 44100;
     public const int MAX_SAMPLES_TIME_LIMIT     = 3;
     /// <summary>
-    /// Equals FREQUENCY * MAX_SAMPLES_TIME_LIMIT (44100 * 3 = 132300), the sample length of the
-    /// looping mic clip. The wrap-around math depends on this staying equal to that product.
+    /// The sample length of the looping mic clip (44100 * 3 = 132300), which the wrap-around math
+    /// depends on.
     /// </summary>
-    public const int MAX_SAMPLES_LIMIT          = 132300;
+    public const int MAX_SAMPLES_LIMIT          = FREQUENCY * MAX_SAMPLES_TIME_LIMIT;
     public const float RECORD_TRIGGER_LEVEL     = 0.2f;
     public const float CHECK_INTERVAL_TIME      = 0.5f;
     public const int MAX_AMBIENT_SAMPLE_LIMIT   = 10;

@@ -14,7 +14,7 @@ public class AudioRecord : MonoBehaviour {
     /// Length of the looping recording buffer: FREQUENCY * MAX_SAMPLES_TIME_LIMIT = 44100 * 3 =
     /// 132300 samples.
     /// </summary>
-    public const int MAX_SAMPLES_LIMIT = 132300;
+    public const int MAX_SAMPLES_LIMIT = FREQUENCY * MAX_SAMPLES_TIME_LIMIT;
     public const float RECORD_TRIGGER_LEVEL = 0.2f;
     public const float CHECK_INTERVAL_TIME = 0.5f;
     public const int MAX_AMBIENT_SAMPLE_LIMIT = 30;

@@ -32,7 +32,7 @@ internal class ChangeSceneCommand : SimpleCommand
     {
         // A proxy registered under another name, or of another type, yields null here, and
         // ChangeScene then throws.
-        SceneProxy sceneProxy = Facade.RetrieveProxy("SceneProxy") as SceneProxy;
+        SceneProxy sceneProxy = Facade.RetrieveProxy(SceneProxy.PROXY_NAME) as SceneProxy;
         string name = a.Name;
         // A null name returns early, so it never reaches the table lookup.
         if (name == null)

@@ -31,8 +31,8 @@ internal class LoadGameCommand : SimpleCommand
     /// </remarks>
     public override void Execute(INotification a)
     {
-        // If no proxy is registered as "GameProxy", this cast yields null, and case 0 then throws.
-        GameProxy gameProxy = Facade.RetrieveProxy("GameProxy") as GameProxy;
+        // If no proxy is registered as GameProxy.PROXY_NAME, this cast yields null, and case 0 then throws.
+        GameProxy gameProxy = Facade.RetrieveProxy(GameProxy.PROXY_NAME) as GameProxy;
         string name = a.Name;
         // A notification with a null name does nothing.
         if (name == null)

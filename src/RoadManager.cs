@@ -13,7 +13,7 @@ public class RoadManager : MonoBehaviour {
     List<int> idsToRemove = new List<int>();
 
     Queue<Transform> cachedRoadPool = new Queue<Transform>();
-    int currentZStep = -2147483648;//int.MinValue
+    int currentZStep = int.MinValue;
 
     GameObject roadPrefab;
 

@@ -144,7 +144,7 @@ public partial class TimeManager : Singleton<TimeManager>
         DateTime dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));//获取1970的时间戳
         // 10000 ticks of 100 ns make one millisecond; 15000 ticks give 1 ms, since integer
         // division truncates.
-        return (ticks - dateTimeStart.Ticks) / 10000;//返回时间戳
+        return (ticks - dateTimeStart.Ticks) / TimeSpan.TicksPerMillisecond;//返回时间戳
     }
 
     /// <summary>

@@ -131,7 +131,7 @@ public class UIMediator : BaseMediator
         if (m_Panel == null)
             return;
 
-        LocalizationProxy proxy = Facade.RetrieveProxy("LocalizationProxy") as LocalizationProxy;
+        LocalizationProxy proxy = Facade.RetrieveProxy(LocalizationProxy.PROXY_NAME) as LocalizationProxy;
         if (proxy == null)
             return;
 

@@ -293,7 +293,6 @@ public class AudioManager : MonoBehaviour
     {
         foreach (KeyValuePair<int, AudioSource> pair in mSFXPlayers)
         {
-            int lId = pair.Key;
             AudioSource lSource = pair.Value;
 
             if (lSource.isPlaying)
@@ -341,7 +340,6 @@ public class AudioManager : MonoBehaviour
         //Look for sfx
         foreach (KeyValuePair<int, AudioSource> pair in mSFXPlayers)
         {
-            int lId = pair.Key;
             AudioSource lAudioSource = pair.Value;
 
             lAudioSource.mute = mIsMute;
@@ -664,9 +662,7 @@ public class AudioManager : MonoBehaviour
         list.RemoveRange(0, startIndex);
 
         
-        float[] lArray = list.ToArray();
-
-        return lArray;
+        return list.ToArray();
     }
 
     /// <summary>

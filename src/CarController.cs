@@ -569,8 +569,7 @@ public class CarController : MonoBehaviour
             }
         }
 
-        Transform model = m_trans;
-        model.position = new Vector3(m_currentOffset + m_startPosition.x, model.position.y, model.position.z);
+        m_trans.position = new Vector3(m_currentOffset + m_startPosition.x, m_trans.position.y, m_trans.position.z);
 
         if (m_cameraPointTrans != null)
         {
@@ -748,8 +747,7 @@ public class CarController : MonoBehaviour
                 break;
             default:
                 {
-                    var transState = GlobalVariable.transformingState;
-                    switch (transState)
+                    switch (GlobalVariable.transformingState)
                     {
                         case 1:
                         case 2:

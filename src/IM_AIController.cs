@@ -102,9 +102,7 @@ public class IM_AIController : InstructionManager<CarController>
     public InstructionBase<CarController> GenerateRandomInstruction()
     {
         // The upper bound is exclusive for integers, so values run from 0 to 4.
-        int rn = Random.Range(0, 5);
-
-        switch (rn)
+        switch (Random.Range(0, 5))
         {
             case 0:
                 Debug.Log("InstructionAccelerate");

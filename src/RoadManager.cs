@@ -92,7 +92,6 @@ public class RoadManager : MonoBehaviour {
 
         foreach (KeyValuePair<int, Transform> kvp in allRoads) {
             int _key = kvp.Key;
-            Transform _value = kvp.Value;
             if (_key < _lastStep || _key > _nextStep) {
                 idsToRemove.Add(_key);
             }
@@ -191,8 +190,7 @@ public class RoadManager : MonoBehaviour {
             if (_trans.parent != _root) {
                 continue;
             } else if (_trans.parent == _root) {
-                Vector3 _pos = CreateRandomPos();
-                _trans.localPosition = _pos;
+                _trans.localPosition = CreateRandomPos();
             }
         }
     }
@@ -226,7 +224,6 @@ public class RoadManager : MonoBehaviour {
         rootOfRoad = null;
         // Only pieces tracked in allRoads are destroyed here.
         foreach (KeyValuePair<int, Transform> kvp in allRoads) {
-            int _key = kvp.Key;
             Transform _value = kvp.Value;
             if (_value != null)
                 Destroy(_value.gameObject);

@@ -67,8 +67,7 @@ public class UI_CarController : BasePanel
         }
         // Cached once here, so the wheel position goes stale if the layout moves after Initialize.
         wheelScreenPos = cam.WorldToScreenPoint(Button_Wheel.transform.position);
-        CarType cType_ = m_CarController.CarType;
-        switch (cType_)
+        switch (m_CarController.CarType)
         {
             case CarType.Bluetooth:
                 {
@@ -96,9 +95,7 @@ public class UI_CarController : BasePanel
         }
         // This runs after the car-type switch, so the reset button, arrows and speed text end up
         // hidden for every car type.
-        ControlType cType = m_CarController.ControlType;
-
-        if (cType == ControlType.Gravity)
+        if (m_CarController.ControlType == ControlType.Gravity)
         {
             Button_Wheel.gameObject.SetActive(false);
         }

@@ -93,11 +93,11 @@ public class AudioRecord : MonoBehaviour {
     {
         float[] needSamples;
         int start = lastPos;
-        int delta = Microphone.GetPosition(null);
+        int micPos = Microphone.GetPosition(null);
 
         // The buffer loops, so a non-positive difference means the write position wrapped past the
         // end.
-        int deltaSamples = delta - start;
+        int deltaSamples = micPos - start;
 
         if (deltaSamples <= 1)
         {
@@ -108,11 +108,11 @@ public class AudioRecord : MonoBehaviour {
 
             clipRecord.GetData(bufSamples, 0);
 
-            // Samples from start up to the buffer end; the remaining delta come from the buffer
-            // start.
-            int cnt_ambient = MAX_SAMPLES_LIMIT - start;
-            Array.Copy(bufSamples, start, needSamples, 0, cnt_ambient);
-            Array.Copy(bufSamples, 0, needSamples, cnt_ambient, delta);
+            // Samples from start up to the buffer end; the remaining micPos samples come from the
+            // buffer start.
+            int tailLength = MAX_SAMPLES_LIMIT - start;
+            Array.Copy(bufSamples, start, needSamples, 0, tailLength);
+            Array.Copy(bufSamples, 0, needSamples, tailLength, micPos);
         }
         else
         {
@@ -165,7 +165,7 @@ public class AudioRecord : MonoBehaviour {
         }
 
         // The next chunk is read from where this one ended.
-        lastPos = delta;
+        lastPos = micPos;
         lastTime = Time.time;
     }
 

@@ -51,13 +51,13 @@ public class AutoAdaptResolution : MonoBehaviour
 
         var curResolution = scaler.referenceResolution;
         // Reference aspect ratio, width over height, taken from the canvas scaler.
-        float scaleHeight = curResolution.x / scaler.referenceResolution.y;
+        float referenceAspect = curResolution.x / scaler.referenceResolution.y;
 
 
-        float f = (float)mLastScreenWidth / (float)mLastScreenHeight;
+        float screenAspect = (float)mLastScreenWidth / (float)mLastScreenHeight;
         // Height scales by reference aspect over screen aspect. With a 1920x1080 reference on a
         // 2400x1080 screen this gives 1080 * 1.778 / 2.222 = 864.
-        float wantedHeight = curResolution.y * scaleHeight / f;
+        float wantedHeight = curResolution.y * referenceAspect / screenAspect;
 
         // Only the height changes; the width keeps its authored value.
         thisTrans.sizeDelta = new Vector2(thisTrans.sizeDelta.x, wantedHeight);

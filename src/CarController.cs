@@ -532,18 +532,18 @@ public class CarController : MonoBehaviour
         {
             if (m_currentSpeed != 0f)
             {
-                float num = m_currentOffset + m_currentTurnSpeed * Time.deltaTime;
-                if (num < -Offset_Max)
+                float offset = m_currentOffset + m_currentTurnSpeed * Time.deltaTime;
+                if (offset < -Offset_Max)
                 {
                     m_currentOffset = -Offset_Max;
                 }
-                else if (num > Offset_Max)
+                else if (offset > Offset_Max)
                 {
                     m_currentOffset = Offset_Max;
                 }
                 else
                 {
-                    m_currentOffset = num;
+                    m_currentOffset = offset;
                 }
 
                 if (m_lastTurnSpeed < TurningSpeedFlag && m_currentTurnSpeed >= TurningSpeedFlag)
@@ -800,8 +800,8 @@ public class CarController : MonoBehaviour
 
         for (int i = 0; i < mCustomMovingEvents.Count; i++)
         {
-            CustomMovingEvent item2 = mCustomMovingEvents[i];
-            if (item2.sender == newEventData.sender && item2.buttonTriggerType == newEventData.buttonTriggerType)
+            CustomMovingEvent queuedEvent = mCustomMovingEvents[i];
+            if (queuedEvent.sender == newEventData.sender && queuedEvent.buttonTriggerType == newEventData.buttonTriggerType)
             {
                 return;
             }
@@ -813,33 +813,33 @@ public class CarController : MonoBehaviour
             return;
         }
 
-        int num2 = -1;
-        CustomMovingEvent item = null;
+        int downIndex = -1;
+        CustomMovingEvent downEvent = null;
         for (int k = 0; k < mCustomMovingEvents.Count; k++)
         {
-            CustomMovingEvent item2 = mCustomMovingEvents[k];
-            if (item2.sender == newEventData.sender && item2.buttonTriggerType == ButtonTriggerType.Down)
+            CustomMovingEvent queuedEvent = mCustomMovingEvents[k];
+            if (queuedEvent.sender == newEventData.sender && queuedEvent.buttonTriggerType == ButtonTriggerType.Down)
             {
-                num2 = k;
-                item = item2;
+                downIndex = k;
+                downEvent = queuedEvent;
                 break;
             }
         }
 
-        if (item == null)
+        if (downEvent == null)
         {
             return;
         }
 
-        if (num2 != 0)
+        if (downIndex != 0)
         {
-            mCustomMovingEvents.RemoveAt(num2);
+            mCustomMovingEvents.RemoveAt(downIndex);
             return;
         }
 
-        if (!item.executed)
+        if (!downEvent.executed)
         {
-            item.action();
+            downEvent.action();
         }
 
         mCustomMovingEvents.RemoveAt(0);

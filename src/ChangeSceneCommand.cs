@@ -28,12 +28,12 @@ internal class ChangeSceneCommand : SimpleCommand
     /// <remarks>
     /// <p>Invoke the <c>ChangeScene</c> method of the SceneProxy.</p>
     /// </remarks>
-    public override void Execute(INotification a)
+    public override void Execute(INotification notification)
     {
         // A proxy registered under another name, or of another type, yields null here, and
         // ChangeScene then throws.
         SceneProxy sceneProxy = Facade.RetrieveProxy(SceneProxy.PROXY_NAME) as SceneProxy;
-        string name = a.Name;
+        string name = notification.Name;
         // A null name returns early, so it never reaches the table lookup.
         if (name == null)
         {
@@ -46,15 +46,15 @@ internal class ChangeSceneCommand : SimpleCommand
             hashTable.Add(ApplicationFacade.CHANGE_SCENE, 0);
         }
             
-        int num;
+        int caseIndex;
         // Any name other than CHANGE_SCENE is ignored.
-        if (hashTable.TryGetValue(name, out num))
+        if (hashTable.TryGetValue(name, out caseIndex))
         {
-            switch (num)
+            switch (caseIndex)
             {
                 case 0:
                     // SceneProxy receives the whole notification, including its body and type.
-                    sceneProxy.ChangeScene(a);
+                    sceneProxy.ChangeScene(notification);
                     break;
             }
         }

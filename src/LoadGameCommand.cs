@@ -29,11 +29,11 @@ internal class LoadGameCommand : SimpleCommand
     /// <remarks>
     /// <p>Invoke the <c>StartGame</c> method of the GameProxy.</p>
     /// </remarks>
-    public override void Execute(INotification a)
+    public override void Execute(INotification notification)
     {
         // If no proxy is registered as GameProxy.PROXY_NAME, this cast yields null, and case 0 then throws.
         GameProxy gameProxy = Facade.RetrieveProxy(GameProxy.PROXY_NAME) as GameProxy;
-        string name = a.Name;
+        string name = notification.Name;
         // A notification with a null name does nothing.
         if (name == null)
         {
@@ -46,12 +46,12 @@ internal class LoadGameCommand : SimpleCommand
             hashTable.Add(ApplicationFacade.LOAD_GAME, 0);
         }
             
-        int num;
+        int caseIndex;
         // Names missing from the table, meaning anything other than LOAD_GAME, fall through
         // without acting.
-        if (hashTable.TryGetValue(name, out num))
+        if (hashTable.TryGetValue(name, out caseIndex))
         {
-            switch (num)
+            switch (caseIndex)
             {
                 case 0:
                     gameProxy.StartGame();

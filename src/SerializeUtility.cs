@@ -121,11 +121,11 @@ public class SerializeUtility
         {
             returnValue = System.Activator.CreateInstance(type);
             var Members = obj.GetType().GetMembers();
-            foreach (MemberInfo i in Members)
+            foreach (MemberInfo member in Members)
             {
-                if (i.MemberType == MemberTypes.Field)
+                if (member.MemberType == MemberTypes.Field)
                 {
-                    FieldInfo field = (FieldInfo)i;
+                    FieldInfo field = (FieldInfo)member;
                     object objValue = field.GetValue(obj);
                     // ICloneable values use their own Clone, so their depth depends on it; an
                     // array's Clone copies only element references.
@@ -137,9 +137,9 @@ public class SerializeUtility
 
                     field.SetValue(returnValue, DeepCopy(objValue));
                 }
-                else if (i.MemberType == MemberTypes.Property)
+                else if (member.MemberType == MemberTypes.Property)
                 {
-                    PropertyInfo pi = (PropertyInfo)i;
+                    PropertyInfo pi = (PropertyInfo)member;
                     MethodInfo mi = pi.GetSetMethod(false);
                     // An indexer cannot be read without an index; a list's or dictionary's items
                     // are copied below.

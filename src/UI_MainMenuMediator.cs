@@ -20,7 +20,7 @@ public class UI_MainMenuMediator : UIMediator
     
     private bool m_EnableUserGuide = default;
 
-    private int m_TouchClickTimes = default;
+    private int m_ChosenControlMode = default;
 
 	public UI_MainMenuMediator() : base(MEDIATOR_NAME, "UI_MainMenu")
 	{
@@ -122,7 +122,7 @@ public class UI_MainMenuMediator : UIMediator
 
 		// -1 marks that no control mode is chosen yet; SwitchMessageTip accepts a choice only in
 		// this state.
-		m_TouchClickTimes = -1;
+		m_ChosenControlMode = -1;
 	}
 	#endregion
 
@@ -163,7 +163,7 @@ public class UI_MainMenuMediator : UIMediator
 	{
 		// Ignores further choices once a mode is taken, until the next refresh resets the counter
 		// to -1.
-		if (m_TouchClickTimes != -1)
+		if (m_ChosenControlMode != -1)
 		{
 			UnityEngine.Debug.LogError("Enmascaramiento todo.");
 			return;
@@ -171,8 +171,8 @@ public class UI_MainMenuMediator : UIMediator
 
         // Body is the mode index: 0 touch, 1 tilt, 2 drawn path, 3 voice input. Any other value
         // logs an error and leaves the state unchanged.
-        int c = (int)notification.Body;
-		switch (c)
+        int controlMode = (int)notification.Body;
+		switch (controlMode)
 		{
 			case 0:
 				SendNotification(NotificationName.SHOW_MESSAGE_TIP, false);
@@ -195,12 +195,12 @@ public class UI_MainMenuMediator : UIMediator
 				Singleton<UIFrontManager>.Instance.HideAll();
 				break;
 			default:
-				UnityEngine.Debug.LogError(String.Format("Unknown control type: {0}", c));
+				UnityEngine.Debug.LogError(String.Format("Unknown control type: {0}", controlMode));
 				return;
 		}
 
 		// Recording the choice blocks duplicate mode switches from repeated notifications.
-		m_TouchClickTimes = c;
+		m_ChosenControlMode = controlMode;
 		Singleton<UIFrontManager>.Instance.HideAll();
 	}
 

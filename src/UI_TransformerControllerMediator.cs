@@ -5,8 +5,8 @@ using UnityEngine.EventSystems;
 using GarbeVel.Car;
 
 public class UI_TransformerControllerMediator : UIMediator
-{//#Mediator
-    public const string MEDIATOR_NAME = "UI_TransformerControllerMediator";//#MediatorName
+{
+    public const string MEDIATOR_NAME = "UI_TransformerControllerMediator";
 
     private CarController carController;
 
@@ -22,7 +22,7 @@ public class UI_TransformerControllerMediator : UIMediator
     }
 
     public UI_TransformerController Panel
-    {//#PanelSerach
+    {
         get{ return m_Panel as UI_TransformerController; }
     }
 
@@ -213,14 +213,14 @@ public class UI_TransformerControllerMediator : UIMediator
     {
         if (Panel == null)
         { return; }
-        bool b = (bool)notification.Body;
+        bool buttonState = (bool)notification.Body;
         // All five function buttons get the same flag. The accelerate and brake pedals are not
         // touched here.
-        EventTriggerListener.SetInteractable(Panel.Button_OpenDoor.gameObject, Panel.Button_OpenDoor.GetType(), b);
-        EventTriggerListener.SetInteractable(Panel.Button_Reset.gameObject, Panel.Button_Reset.GetType(), b);
-        EventTriggerListener.SetInteractable(Panel.Button_Transform.gameObject, Panel.Button_Transform.GetType(), b);
-        EventTriggerListener.SetInteractable(Panel.Button_Performance.gameObject, Panel.Button_Performance.GetType(), b);
-        EventTriggerListener.SetInteractable(Panel.Button_Fire.gameObject, Panel.Button_Fire.GetType(), b);
+        EventTriggerListener.SetInteractable(Panel.Button_OpenDoor.gameObject, Panel.Button_OpenDoor.GetType(), buttonState);
+        EventTriggerListener.SetInteractable(Panel.Button_Reset.gameObject, Panel.Button_Reset.GetType(), buttonState);
+        EventTriggerListener.SetInteractable(Panel.Button_Transform.gameObject, Panel.Button_Transform.GetType(), buttonState);
+        EventTriggerListener.SetInteractable(Panel.Button_Performance.gameObject, Panel.Button_Performance.GetType(), buttonState);
+        EventTriggerListener.SetInteractable(Panel.Button_Fire.gameObject, Panel.Button_Fire.GetType(), buttonState);
     }
     /// <summary>
     /// 根据变形状态设置按钮显示

@@ -31,7 +31,8 @@ internal class LoadGameCommand : SimpleCommand
     /// </remarks>
     public override void Execute(INotification notification)
     {
-        // If no proxy is registered as GameProxy.PROXY_NAME, this cast yields null, and case 0 then throws.
+        // If no proxy is registered as GameProxy.PROXY_NAME, this cast yields null, and case 0 then
+        // throws.
         GameProxy gameProxy = Facade.RetrieveProxy(GameProxy.PROXY_NAME) as GameProxy;
         string name = notification.Name;
         // A notification with a null name does nothing.
